@@ -1,0 +1,62 @@
+using System;
+using BeastBreaker.AssetManagement;
+using BeastBreaker.Characters;
+using BeastBreaker.Data;
+using BeastBreaker.Shared;
+using UnityEngine;
+using UnityEngine.UI;
+using Galnefen;
+using Galnefen.Loc;
+
+namespace BeastBreaker.UI {
+	/// <summary>
+	/// One companion slot; background color shows empty, standard or upgraded state.
+	/// </summary>
+	public class CompanionSlotView : MonoBehaviour {
+		public Action<CompanionData> onClick;
+		
+		public Image background;
+		public Transform characterParent;
+		public ToggleButton button;
+
+		public Color emptyColor;
+		public Color standardColor;
+		public Color upgradedColor;
+
+		private CharacterSpriteCollection currentSprite;
+		
+		public async void ShowCompanion(CompanionDataInstance companion) {
+			if (this.currentSprite != null) {
+				Destroy(this.currentSprite.gameObject);
+			}
+
+			// Empty slots use emptyColor, otherwise upgraded companions get upgradedColor over
+			// standardColor.
+			var color = companion == null ? this.emptyColor : companion.isUpgraded ? this.upgradedColor : this.standardColor;
+			this.background.color = color;
+
+			if (companion == null) {
+				// Empty slots clear the click handler so a stale companion cannot be chosen.
+				this.button.onConfirm = null;
+				return;
+			}
+			
+			var spriteCollectionPrefab =
+				await BBAssetManager.I.Load<GameObject>(companion.data.spritesPrefab, BBAssetGroup.Living,
+					"sprite prefab for companion \"" + companion.data.name + "\"");
+
+			var spriteObject = Instantiate(spriteCollectionPrefab, this.characterParent, false);
+
+			this.currentSprite = spriteObject.GetComponent<CharacterSpriteCollection>();
+			this.currentSprite.assetGroup = BBAssetGroup.Living;
+			// The expression is set instantly so a respawned slot does not animate into the pose.
+			this.currentSprite.SetExpression(companion.data.equippedExpression, instant: true, setHoldTime: true);
+
+			// The handler is set only after the sprite loads, so a slot cannot be clicked to its
+			// companion before then.
+			this.button.onConfirm = () => { this.onClick?.Invoke(companion.data); };
+		}
+
+
+	}
+}
