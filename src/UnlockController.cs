@@ -10,7 +10,6 @@ using BeastBreaker.Data.Equipment;
 using System.Linq;
 using BeastBreaker.Dialogue;
 using BeastBreaker.AssetManagement;
-using Galnefen.AssetManagement;
 
 namespace BeastBreaker
 {

@@ -3,6 +3,7 @@ using UnityAsync;
 using UnityEngine;
 using UnityEngine.UI;
 using Galnefen;
+using BeastBreaker.UI;
 
 namespace BeastBreaker.Data
 {

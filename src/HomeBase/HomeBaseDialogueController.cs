@@ -9,6 +9,7 @@ using UnityAsync;
 using BeastBreaker.UI;
 using BeastBreaker.HomeBase;
 using BeastBreaker.AssetManagement;
+using BeastBreaker.Save;
 using UnityEngine.AddressableAssets;
 using BeastBreaker.Dialogue;
 

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Galnefen;
 using Galnefen.Attributes;
-using Galnefen.Audio;
 
 namespace BeastBreaker.HomeBase {
 	/// <summary>

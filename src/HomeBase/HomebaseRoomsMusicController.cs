@@ -1,5 +1,4 @@
 using BeastBreaker.Data;
-using BeastBreaker.SceneControl;
 using BeastBreaker.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;

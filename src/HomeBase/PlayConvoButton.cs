@@ -2,7 +2,6 @@ using System;
 using BeastBreaker.Dialogue;
 using BeastBreaker.Data;
 using UnityEngine;
-using UnityEngine.Serialization;
 using Galnefen;
 using Galnefen.Attributes;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using Galnefen;
 using Galnefen.Attributes;
 using Galnefen.Localization;
-using Galnefen.Loc;
 
 namespace BeastBreaker.UI {
 	/// <summary>

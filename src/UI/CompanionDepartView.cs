@@ -4,7 +4,6 @@ using BeastBreaker.Data;
 using BeastBreaker.Shared;
 using UnityEngine;
 using Galnefen.Attributes;
-using Galnefen.Loc;
 
 namespace BeastBreaker.UI {
 	/// <summary>

@@ -11,7 +11,6 @@ using UnityEngine.UI;
 using Galnefen;
 using Galnefen.Attributes;
 using Galnefen.Localization;
-using Galnefen.Loc;
 
 namespace BeastBreaker.UI {
 	/// <summary>

@@ -6,7 +6,6 @@ using BeastBreaker.Shared;
 using UnityEngine;
 using UnityEngine.UI;
 using Galnefen;
-using Galnefen.Loc;
 
 namespace BeastBreaker.UI {
 	/// <summary>

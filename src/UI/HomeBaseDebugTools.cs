@@ -2,7 +2,6 @@ using BeastBreaker.Data;
 using BeastBreaker.Dialogue;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Pool;
 using UnityEngine.AddressableAssets;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Galnefen;
-using Galnefen.UI;
+using BeastBreaker.Data;
 
 namespace BeastBreaker.UI
 {

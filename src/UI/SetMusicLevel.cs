@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Galnefen;
+using BeastBreaker.Data;
 
 namespace BeastBreaker.UI
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BeastBreaker.Core;
 using BeastBreaker.Data;
 using BeastBreaker.Data.AvatarEquipment;
 using BeastBreaker.Data.Equipment;

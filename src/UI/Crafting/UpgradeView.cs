@@ -6,7 +6,6 @@ using BeastBreaker.Data.Equipment;
 using Galnefen;
 using BeastBreaker.UI.WeaponSelection;
 using BeastBreaker.Shared;
-using UnityEngine.Assertions;
 using BeastBreaker.AssetManagement;
 using UnityEngine.AddressableAssets;
 

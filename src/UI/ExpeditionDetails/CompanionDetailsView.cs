@@ -2,7 +2,7 @@ using BeastBreaker.AssetManagement;
 using BeastBreaker.Shared;
 using UnityEngine;
 using UnityEngine.UI;
-using Vodeo.Attributes;
+using Galnefen.Attributes;
 
 namespace BeastBreaker.UI.ExpeditionDetails
 {

@@ -21,7 +21,7 @@ namespace BeastBreaker.UI.ExpeditionDetails
         [SerializeField] private string zeroResetText = "No Resets!";
 
         [Header("Resets")]
-        [SerializeField] private Vodeo.Localization.TextView resetText;
+        [SerializeField] private Galnefen.Localization.TextView resetText;
         [SerializeField] private Image resetBG;
         [SerializeField] private Color anyResetsColor;
         [SerializeField] private Color noResetsColor;

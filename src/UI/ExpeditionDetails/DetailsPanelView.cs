@@ -2,8 +2,8 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using Vodeo;
-using Vodeo.Localization;
+using Galnefen;
+using Galnefen.Localization;
 using System.Collections.Generic;
 
 namespace BeastBreaker.UI.ExpeditionDetails

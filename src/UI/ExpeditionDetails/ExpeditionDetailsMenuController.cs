@@ -7,7 +7,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
-using Vodeo;
+using Galnefen;
 
 namespace BeastBreaker.UI.ExpeditionDetails
 {
@@ -178,9 +178,9 @@ namespace BeastBreaker.UI.ExpeditionDetails
             }
 
             // Input is disabled while the autosave runs, so no action can start mid-save.
-            VodeoInput.I.AddDisableRequest();
+            GalnefenInput.I.AddDisableRequest();
             await SaveSystem.I.AutosaveHomeBase();
-            VodeoInput.I.RemoveDisableRequest();
+            GalnefenInput.I.RemoveDisableRequest();
 
             // The companion unlock is shown once, only after at least one companion slot exists.
             if (GlobalGameData.I.avatarData.companionSlots > 0 && !unlockController.HasShownUnlock(CompanionUnlockString))
@@ -209,7 +209,7 @@ namespace BeastBreaker.UI.ExpeditionDetails
         private void Update()
         {
             // Cancel only goes back when no toggle group holds focus.
-            if (!ToggleButtonGroup.IsAnythingFocused() && VodeoInput.I.IsCancelButtonDown())
+            if (!ToggleButtonGroup.IsAnythingFocused() && GalnefenInput.I.IsCancelButtonDown())
                 OnGoBackClicked();
         }
 

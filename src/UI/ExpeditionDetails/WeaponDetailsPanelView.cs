@@ -5,8 +5,8 @@ using BeastBreaker.UI.WeaponSelection;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Vodeo.Attributes;
-using Vodeo.Localization;
+using Galnefen.Attributes;
+using Galnefen.Localization;
 
 namespace BeastBreaker.UI.ExpeditionDetails
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Threading.Tasks;
-using Vodeo;
+using Galnefen;
 
 namespace BeastBreaker.UI.Recycling
 {
@@ -56,7 +56,7 @@ namespace BeastBreaker.UI.Recycling
 
         private void Update()
         {
-            if (VodeoInput.I.IsCancelButtonDown())
+            if (GalnefenInput.I.IsCancelButtonDown())
                 OnBackClicked();
         }
 

@@ -6,7 +6,6 @@ using BeastBreaker.Data;
 using BeastBreaker.Data.Equipment;
 using BeastBreaker.Data.AvatarEquipment;
 using BeastBreaker.Save;
-using Galnefen.UI;
 using BeastBreaker.Shared;
 
 namespace BeastBreaker.UI.WeaponSelection

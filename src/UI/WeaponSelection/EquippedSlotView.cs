@@ -2,7 +2,6 @@ using System;
 using BeastBreaker.Data;
 using BeastBreaker.Data.AvatarEquipment;
 using BeastBreaker.Data.Equipment;
-using BeastBreaker.Menus.HomeBase;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

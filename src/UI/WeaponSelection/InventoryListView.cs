@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BeastBreaker.Data;
 using BeastBreaker.Player.Ability;
-using Core;
 using UnityEngine;
 using Galnefen;
 

@@ -7,13 +7,10 @@ namespace BeastBreaker.UI.WeaponSelection
     using System.Linq;
     using Data;
     using Data.Equipment;
-    using Lib;
     using UnityEngine;
     using UnityEngine.UI;
     using Galnefen;
-    using Menus.HomeBase;
     using Galnefen.Localization;
-    using global::Game.Expedition;
     using Object = UnityEngine.Object;
 
     /// <summary>

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace BeastBreaker.Data
+{
+    /// <summary>A weapon ability asset; its asset name is the name shown.</summary>
+    public class AbilityData : ScriptableObject
+    {
+    }
+}

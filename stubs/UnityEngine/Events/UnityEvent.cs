@@ -1,0 +1,45 @@
+// Stand-in for Unity's UnityEngine.Events (UnityEvent, UnityEvent<T0>, UnityAction): runtime listener lists.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    /// <summary>A parameterless event with runtime listeners.</summary>
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => calls.Add(call);
+
+        public void RemoveListener(UnityAction call) => calls.Remove(call);
+
+        public void Invoke()
+        {
+            foreach (var call in calls.ToArray())
+            {
+                call();
+            }
+        }
+    }
+
+    /// <summary>A one-argument event with runtime listeners.</summary>
+    public class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) => calls.Add(call);
+
+        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var call in calls.ToArray())
+            {
+                call(arg0);
+            }
+        }
+    }
+}
