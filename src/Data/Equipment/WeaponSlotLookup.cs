@@ -49,7 +49,7 @@ namespace BeastBreaker.Data.Equipment
 
         static async Task<Sprite> Load(AssetReferenceSprite icon)
         {
-            return icon == null ? null : await Addressables.LoadAssetAsync<Sprite>(icon).Task;
+            return icon == null ? null : await Addressables.LoadAssetAsync<Sprite>(icon.RuntimeKey).Task;
         }
     }
 }
