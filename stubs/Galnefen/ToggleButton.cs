@@ -6,7 +6,9 @@
 //                                      focuses the group on it, and exit deselects only if the group is not
 //                                      focused (a focused group keeps its selection). The pointer interfaces
 //                                      call Hover/Press too.
-//   public bool isToggle             - whether Press flips isOn (set where the scene would).
+//   public bool isToggle             - whether Press flips isOn (set where the scene would). Toggles of one group
+//                                      are exclusive, as with Unity's ToggleGroup: Press turns such a toggle on, and
+//                                      turning one on turns the group's others off.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,6 +42,10 @@ namespace Galnefen
                     return;
                 }
                 on = value;
+                foreach (ToggleButton other in value && group != null ? group.Toggles() : new List<ToggleButton>())
+                {
+                    other.isOn = other == this;
+                }
                 onToggle?.Invoke(value);
             }
         }
@@ -87,7 +93,7 @@ namespace Galnefen
             onConfirm?.Invoke();
             if (isToggle)
             {
-                isOn = !isOn;
+                isOn = group != null || !isOn;
             }
         }
 

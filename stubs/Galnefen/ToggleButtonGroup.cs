@@ -159,7 +159,7 @@ namespace Galnefen
             }
         }
 
-        private List<ToggleButton> Toggles()
+        internal List<ToggleButton> Toggles()
         {
             Transform root = sortRoot != null ? sortRoot : transform;
             List<ToggleButton> list = new List<ToggleButton>();
