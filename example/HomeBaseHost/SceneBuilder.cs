@@ -26,6 +26,8 @@ namespace HomeBaseHost
         public readonly Dictionary<Type, Component> prefabs = new Dictionary<Type, Component>();
         /// <summary>"Owner.field" of [Cached] fields the scene holds on a child object rather than the same one.</summary>
         public readonly HashSet<string> cachedOnChild = new HashSet<string>();
+        /// <summary>"Owner.field" of a component array to the number of elements the scene holds (each a child made the same way).</summary>
+        public readonly Dictionary<string, int> arrays = new Dictionary<string, int>();
         readonly List<Component> building = new List<Component>();
 
         /// <summary>Makes an object with the component under parent (an inactive root when null) and fills it.</summary>
@@ -103,6 +105,15 @@ namespace HomeBaseHost
             {
                 return assets.TryGetValue(field.Name, out string key) ? Activator.CreateInstance(type, key) : null;
             }
+            if (type.IsArray && arrays.TryGetValue(owner.GetType().Name + "." + field.Name, out int count))
+            {
+                Array array = Array.CreateInstance(type.GetElementType(), count);
+                for (int i = 0; i < count; i++)
+                {
+                    array.SetValue(Make(type.GetElementType(), field.Name + i, owner.transform), i);
+                }
+                return array;
+            }
             if (!typeof(Component).IsAssignableFrom(type))
             {
                 return null;
@@ -134,6 +145,7 @@ namespace HomeBaseHost
             {
                 Type item = poolItems.TryGetValue(owner.GetType().Name + "." + field.Name, out Type exact) ? exact : poolItems[field.Name];
                 pool.prefab = Make(item, field.Name + "Item", pool.transform).gameObject;
+                pool.prefab.SetActive(false);
             }
             return made;
         }

@@ -1,7 +1,8 @@
 // Stand-in for the Galnefen UI framework's ToggleButton (a selectable, confirmable button that may toggle).
 // Stub-only host API (what input would do; both do nothing unless the object is active in the hierarchy):
 //   public void Press()              - a submit/click: if interactable and usable, raises onConfirm and,
-//                                      for a toggle (isToggle), flips isOn.
+//                                      for a toggle (isToggle), flips isOn. Turning isOn on (by code too)
+//                                      confirms the button once, as selecting a tab opens it.
 //   public void Hover(bool entered)  - pointer enter/exit: selects/deselects this button; with a group, enter
 //                                      focuses the group on it, and exit deselects only if the group is not
 //                                      focused (a focused group keeps its selection). The pointer interfaces
@@ -41,6 +42,10 @@ namespace Galnefen
                 }
                 on = value;
                 onToggle?.Invoke(value);
+                if (value)
+                {
+                    onConfirm?.Invoke();
+                }
             }
         }
 
@@ -84,10 +89,15 @@ namespace Galnefen
             {
                 return;
             }
+            if (isToggle && !isOn)
+            {
+                isOn = true;
+                return;
+            }
             onConfirm?.Invoke();
             if (isToggle)
             {
-                isOn = !isOn;
+                isOn = false;
             }
         }
 
