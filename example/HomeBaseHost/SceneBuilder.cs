@@ -134,6 +134,7 @@ namespace HomeBaseHost
             {
                 Type item = poolItems.TryGetValue(owner.GetType().Name + "." + field.Name, out Type exact) ? exact : poolItems[field.Name];
                 pool.prefab = Make(item, field.Name + "Item", pool.transform).gameObject;
+                pool.prefab.SetActive(false);
             }
             return made;
         }
