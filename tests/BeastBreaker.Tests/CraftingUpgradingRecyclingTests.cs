@@ -83,6 +83,23 @@ namespace BeastBreaker.Tests
         }
 
         [Fact]
+        public void OwningEveryRecipesEquipmentResolvesTheCraftingUnlockOnOpening()
+        {
+            HomeBaseScene scene = Open("kitchenButton", "craftButton");
+            scene.Run("press DiscoverSparkController/closeButton");
+            Assert.False(Scene.Shows("nextButton"));
+            foreach (Recipe recipe in HomeBaseScene.Assets<CraftingRecipes>().First(r => r.name == "CraftingRecipes").recipes)
+            {
+                Avatar.equipment.AddToInventory(recipe.equipment);
+            }
+
+            scene.Run("press backButton");
+            scene.Run("press craftButton");
+
+            Assert.Contains("lineText: You've crafted everything there is!", HomeBaseScene.Screen());
+        }
+
+        [Fact]
         public void CraftingTogglesSwitchSparkMotesAndListOwnedItems()
         {
             HomeBaseScene scene = Open("kitchenButton", "craftButton");
