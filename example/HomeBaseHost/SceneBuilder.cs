@@ -117,17 +117,21 @@ namespace HomeBaseHost
             {
                 return prefabs.TryGetValue(type, out Component prefab) ? prefab : prefabs[type] = MakePrefab(type, type.Name);
             }
+            if (field.IsDefined(typeof(CachedAttribute)) && !cachedOnChild.Contains(owner.GetType().Name + "." + field.Name))
+            {
+                if (owner.GetComponent(type) != null)
+                {
+                    return null;
+                }
+                Component same = owner.gameObject.AddComponent(Concrete(type));
+                Fill(same);
+                return same;
+            }
             if (type == typeof(Transform) || type == typeof(RectTransform))
             {
                 GameObject child = new GameObject(field.Name);
                 child.transform.SetParent(owner.transform, false);
                 return child.transform;
-            }
-            if (field.IsDefined(typeof(CachedAttribute)) && owner.GetComponent(type) == null && !cachedOnChild.Contains(owner.GetType().Name + "." + field.Name))
-            {
-                Component same = owner.gameObject.AddComponent(Concrete(type));
-                Fill(same);
-                return same;
             }
             Component made = Make(type, field.Name, owner.transform);
             if (made is BeastBreaker.UI.PrefabPool pool)

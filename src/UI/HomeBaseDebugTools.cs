@@ -31,5 +31,26 @@ namespace BeastBreaker.UI {
 		private LinearTable beastLevelTable = default;
 		
 		private DebugToolViewController viewController;
+
+		private void OnEnable() => debugKey.Enable();
+
+		private void Update() {
+			if (debugKey.WasPressedThisFrame()) {
+				if (viewController != null) {
+					viewController.gameObject.SetActive(!viewController.gameObject.activeSelf);
+				} else {
+					viewController = Instantiate(viewControllerPrefab);
+					viewController.AddTool(new GainSparks(viewController));
+					viewController.AddTool(new PlayExpedition(viewController));
+					viewController.AddTool(new RegenerateExpeditions(viewController, beastLevelTable));
+					viewController.AddTool(new SetCraftingSparks(viewController));
+					viewController.AddTool(new SetMusicLevel(viewController));
+					viewController.AddTool(new SetRenownLevel(viewController, levelUpTable));
+					viewController.AddTool(new TestQuest(viewController));
+					viewController.AddTool(new ToggleDialogueOverlayTester(dialogueTester, viewController));
+					viewController.AddTool(new UnlockAllEquipment(viewController));
+				}
+			}
+		}
 	}
 }
