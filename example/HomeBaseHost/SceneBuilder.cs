@@ -128,15 +128,21 @@ namespace HomeBaseHost
             {
                 return prefabs.TryGetValue(type, out Component prefab) ? prefab : prefabs[type] = MakePrefab(type, type.Name);
             }
+            Component existing = owner.GetComponent(type);
             if (field.IsDefined(typeof(CachedAttribute)) && !cachedOnChild.Contains(owner.GetType().Name + "." + field.Name))
             {
-                if (owner.GetComponent(type) != null)
+                // One already on the object is left for the engine to find, unless another field
+                // holds it: then this one is a child.
+                if (existing == null)
+                {
+                    Component same = owner.gameObject.AddComponent(Concrete(type));
+                    Fill(same);
+                    return same;
+                }
+                if (!SerializedFields(owner.GetType()).Any(other => ReferenceEquals(other.GetValue(owner), existing)))
                 {
                     return null;
                 }
-                Component same = owner.gameObject.AddComponent(Concrete(type));
-                Fill(same);
-                return same;
             }
             if (type == typeof(Transform) || type == typeof(RectTransform))
             {
