@@ -13,21 +13,7 @@ namespace Galnefen
 
         public bool isOpen { get; private set; }
 
-        public Animator animator
-        {
-            get
-            {
-                if (cachedAnimator == null)
-                {
-                    cachedAnimator = GetComponent<Animator>();
-                    if (cachedAnimator == null)
-                    {
-                        cachedAnimator = gameObject.AddComponent<Animator>();
-                    }
-                }
-                return cachedAnimator;
-            }
-        }
+        public Animator animator => cachedAnimator ??= GetComponent<Animator>() ?? gameObject.AddComponent<Animator>();
 
         public async Task Open()
         {

@@ -73,21 +73,7 @@ namespace Galnefen
             }
         }
 
-        public Animator animator
-        {
-            get
-            {
-                if (cachedAnimator == null)
-                {
-                    cachedAnimator = GetComponent<Animator>();
-                    if (cachedAnimator == null)
-                    {
-                        cachedAnimator = gameObject.AddComponent<Animator>();
-                    }
-                }
-                return cachedAnimator;
-            }
-        }
+        public Animator animator => cachedAnimator ??= GetComponent<Animator>() ?? gameObject.AddComponent<Animator>();
 
         public void Press()
         {

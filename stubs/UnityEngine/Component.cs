@@ -69,14 +69,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in PlayerLoop.coroutines)

@@ -38,8 +38,6 @@ namespace UnityEngine
             parent?.children.Add(this);
         }
 
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.children.FindIndex(t => ReferenceEquals(t, this));
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null)

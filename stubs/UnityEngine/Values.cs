@@ -98,10 +98,6 @@ namespace UnityEngine
         }
 
         public static Color white => new Color(1, 1, 1);
-
-        public static Color black => new Color(0, 0, 0);
-
-        public static Color clear => new Color(0, 0, 0, 0);
     }
 
     /// <summary>Float math helpers.</summary>
@@ -122,19 +118,5 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
-
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-
-        public static int RoundToInt(float f) => (int)Math.Round(f);
-
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-
-        public static int Abs(int value) => Math.Abs(value);
-
-        public static float Abs(float value) => Math.Abs(value);
-
-        public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), 1E-45f * 8f);
     }
 }
