@@ -1,6 +1,5 @@
 // Stand-in for small parts of the Galnefen UI framework: VoHelp, VoLayoutGroup, ScrollToSelected and
 // PlatformState. There is no layout or scrolling here, so the layout and scroll calls change nothing.
-// Stub-only: PlatformState.isUsingGamepad has a setter (default false: keyboard and mouse).
 using UnityEngine;
 
 namespace Galnefen
@@ -36,9 +35,9 @@ namespace Galnefen
         }
     }
 
-    /// <summary>Which input device the player is using.</summary>
+    /// <summary>Which input device the player is using: always keyboard and mouse here.</summary>
     public static class PlatformState
     {
-        public static bool isUsingGamepad { get; set; }
+        public static bool isUsingGamepad { get; }
     }
 }

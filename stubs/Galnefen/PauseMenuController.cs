@@ -1,6 +1,5 @@
 // Stand-in for the Galnefen UI framework's PauseMenuController (the pause menu and its resume/quit choice).
-// Stub-only host API: public void Choose(UnpauseType type) ends the pause with that choice; pressing
-// resumeButton / quitButton or cancel does the same as the player would.
+// Pressing resumeButton or quitButton, or cancel (resume), ends the pause with that choice.
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -46,7 +45,7 @@ namespace Galnefen
             return result;
         }
 
-        public void Choose(UnpauseType type)
+        private void Choose(UnpauseType type)
         {
             choice?.TrySetResult(new UnpauseResult { type = type });
         }

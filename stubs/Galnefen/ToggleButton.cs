@@ -6,7 +6,7 @@
 //   public void Hover(bool entered)  - pointer enter/exit: selects/deselects this button; with a group, enter
 //                                      focuses the group on it, and exit deselects only if the group is not
 //                                      focused (a focused group keeps its selection). The pointer interfaces
-//                                      call Hover/Press too.
+//                                      call Hover too.
 //   public bool isToggle             - whether Press flips isOn (set where the scene would). Toggles of one group
 //                                      are exclusive, as with Unity's ToggleGroup: Press turns such a toggle on, and
 //                                      turning one on turns the group's others off.
@@ -18,7 +18,7 @@ using UnityEngine.EventSystems;
 namespace Galnefen
 {
     /// <summary>A button that can be confirmed, selected and (optionally) toggled.</summary>
-    public class ToggleButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler
+    public class ToggleButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     {
         public Action onConfirm;
         public Action onSelect;
@@ -123,6 +123,5 @@ namespace Galnefen
 
         public void OnPointerEnter(PointerEventData eventData) => Hover(true);
         public void OnPointerExit(PointerEventData eventData) => Hover(false);
-        public void OnPointerClick(PointerEventData eventData) => Press();
     }
 }

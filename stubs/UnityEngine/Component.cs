@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.Component, Behaviour, MonoBehaviour and Coroutine (engine object model).
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -18,10 +17,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
@@ -53,12 +48,12 @@ namespace UnityEngine
     /// <summary>Base of scripts; Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy are found by reflection.</summary>
     public class MonoBehaviour : Behaviour
     {
-        /// <summary>Runs the routine to its first yield now, then one step a frame (yield null = one frame).</summary>
+        /// <summary>Runs the routine to its first yield now, then one step a frame.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)
             {
-                Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
+                Debug.LogError($"StartCoroutine: '{name}' is not active, so its routine does not run.");
                 return null;
             }
             var co = new Coroutine(this, routine);
@@ -68,67 +63,36 @@ namespace UnityEngine
             }
             return co;
         }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var co in PlayerLoop.coroutines)
-            {
-                if (ReferenceEquals(co.owner, this))
-                {
-                    co.done = true;
-                }
-            }
-        }
     }
 
-    /// <summary>A running coroutine; nested IEnumerators run inline, a yielded Coroutine is waited for.</summary>
+    /// <summary>A running coroutine: each yield waits one frame.</summary>
     public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
-        private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal Coroutine waitingOn;
+        private readonly IEnumerator routine;
         internal int tick;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
-        /// <summary>Advances to the next frame wait; false once finished.</summary>
+        /// <summary>Runs to the next yield; false once finished.</summary>
         internal bool Step()
         {
-            while (!done && stack.Count > 0)
+            try
             {
-                var top = stack.Peek();
-                bool moved;
-                try
-                {
-                    moved = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    break;
-                }
-                if (!moved)
-                {
-                    stack.Pop();
-                }
-                else if (top.Current is IEnumerator inner)
-                {
-                    stack.Push(inner);
-                }
-                else
-                {
-                    waitingOn = top.Current as Coroutine;
-                    tick = PlayerLoop.tick;
-                    return true;
-                }
+                done = !routine.MoveNext();
             }
-            done = true;
-            return false;
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                done = true;
+            }
+            tick = PlayerLoop.tick;
+            return !done;
         }
     }
 }

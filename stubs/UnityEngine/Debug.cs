@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.Out.WriteLine(message);
 
-        public static void Log(object message, Object context) => Log(message);
-
         public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + message);
 
         public static void LogWarning(object message, Object context) => LogWarning(message);

@@ -38,11 +38,7 @@ namespace UnityEngine
             }
             try
             {
-                var result = method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
-                if (result is IEnumerator routine && target is MonoBehaviour mb)
-                {
-                    mb.StartCoroutine(routine);
-                }
+                method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
             }
             catch (Exception e)
             {
@@ -78,10 +74,6 @@ namespace UnityEngine
                 c.awoken = true;
                 FillCached(c);
                 Send(c, "Awake");
-            }
-            if (!c.gameObject.activeInHierarchy && c is MonoBehaviour mb)
-            {
-                mb.StopAllCoroutines();
             }
             bool want = c.gameObject.activeInHierarchy && !c.destroyed && (!(c is Behaviour b) || b.enabled);
             if (want != c.enabledCalled)
@@ -300,9 +292,6 @@ namespace UnityEngine
                         }
                         g.destroyed = true;
                     }
-                    break;
-                case Transform:
-                    Debug.LogError("Can't destroy Transform component.");
                     break;
                 case Component c:
                     if (c.enabledCalled)

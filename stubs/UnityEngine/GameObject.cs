@@ -11,17 +11,13 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool m_Active = true, template, dying;
 
-        public GameObject(string name = "New Game Object", params Type[] components)
+        public GameObject(string name = "New Game Object")
         {
             PlayerLoop.EnsureContext();
             this.name = name;
             transform = new RectTransform();
             Attach(transform);
             Engine.all.Add(this);
-            foreach (var type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         public Transform transform { get; }

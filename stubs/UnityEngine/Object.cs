@@ -37,8 +37,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 
-        public override string ToString() => name;
-
         private static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
@@ -48,7 +46,7 @@ namespace UnityEngine
         {
             if (original == null)
             {
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate needs an object to copy, not null.");
             }
             return (T)Engine.Clone(original, parent);
         }

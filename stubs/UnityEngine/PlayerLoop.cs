@@ -23,10 +23,6 @@ namespace UnityEngine
                     queue.Enqueue((d, state));
                 }
             }
-
-            public override void Send(SendOrPostCallback d, object state) => d(state);
-
-            public override SynchronizationContext CreateCopy() => this;
         }
 
         private static readonly LoopContext context = new LoopContext();
@@ -75,7 +71,7 @@ namespace UnityEngine
                 {
                     co.done = true;
                 }
-                else if (co.tick < tick && (co.waitingOn == null || co.waitingOn.done))
+                else if (co.tick < tick)
                 {
                     co.Step();
                 }

@@ -15,15 +15,7 @@ namespace UnityEngine
 
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Transform parent
-        {
-            get => m_Parent;
-            set => SetParent(value);
-        }
-
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
+        public Transform parent => m_Parent;
 
         public void SetParent(Transform parent, bool worldPositionStays = true)
         {

@@ -1,6 +1,5 @@
 // Stand-in for Unity Addressables' asset references (UnityEngine.AddressableAssets.AssetReference, AssetReferenceT<T>, AssetReferenceGameObject, AssetReferenceSprite): a key string.
 using System;
-using UnityEngine.ResourceManagement.AsyncOperations;
 
 namespace UnityEngine.AddressableAssets
 {
@@ -10,20 +9,12 @@ namespace UnityEngine.AddressableAssets
     {
         [SerializeField] internal string m_AssetGUID;
 
-        public AssetReference()
-        {
-        }
-
         public AssetReference(string guid)
         {
             m_AssetGUID = guid;
         }
 
-        public string AssetGUID => m_AssetGUID;
-
         public object RuntimeKey => m_AssetGUID;
-
-        public AsyncOperationHandle<TObject> LoadAssetAsync<TObject>() => Addressables.LoadAssetAsync<TObject>(RuntimeKey);
     }
 
     /// <summary>A reference to an asset of type TObject.</summary>
@@ -33,8 +24,6 @@ namespace UnityEngine.AddressableAssets
         public AssetReferenceT(string guid) : base(guid)
         {
         }
-
-        public AsyncOperationHandle<TObject> LoadAssetAsync() => LoadAssetAsync<TObject>();
     }
 
     /// <summary>A reference to a prefab.</summary>

@@ -3,26 +3,15 @@ using System;
 
 namespace UnityEngine.InputSystem
 {
-    /// <summary>A named input action; pressed only while enabled.</summary>
+    /// <summary>An input action; pressed only while enabled.</summary>
     [Serializable]
     public class InputAction
     {
         [NonSerialized] private int pressedFrame; // frameCount + 1 of the press; 0 = never
 
-        public InputAction(string name = null)
-        {
-            this.name = name;
-        }
-
-        public string name { get; }
-
         public bool enabled { get; private set; }
 
-        public bool triggered => WasPressedThisFrame();
-
         public void Enable() => enabled = true;
-
-        public void Disable() => enabled = false;
 
         public bool WasPressedThisFrame() => enabled && pressedFrame == Time.frameCount + 1;
 

@@ -15,7 +15,5 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public TObject Result { get; }
 
         public Task<TObject> Task { get; }
-
-        public bool IsDone => true;
     }
 }

@@ -32,23 +32,15 @@ namespace UnityEngine.UI
     /// <summary>A push button; onClick.Invoke() presses it.</summary>
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 
     /// <summary>An on/off toggle; setting isOn to a new value raises onValueChanged.</summary>
     public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
         private bool m_IsOn;
 
-        public ToggleEvent onValueChanged = new ToggleEvent();
+        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
 
         public bool isOn
         {
