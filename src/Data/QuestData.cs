@@ -16,8 +16,6 @@ namespace BeastBreaker.Data
         public BeastIdentity beast;
         public int beastLevel = 1;
         public int renownRequired;
-        /// <summary>Quests that must be completed before this one is offered.</summary>
-        public QuestData[] requiredQuests = new QuestData[0];
         public QuestClueData clues = new QuestClueData();
         public bool enableForceWeaponType;
         public WeaponType forceWeaponType;

@@ -15,13 +15,13 @@ namespace BeastBreaker.Data
 
         public bool didWinGame => allCompletedQuests.Any(q => q.isFinalBoss);
 
-        /// <summary>Offers each quest that is neither completed nor offered and whose required quests are completed.</summary>
+        /// <summary>Offers each quest that is neither completed nor offered.</summary>
         public async Task SetupNewQuests()
         {
             var quests = await Addressables.LoadAssetsAsync<QuestData>("QuestData", null).Task;
             foreach (QuestData quest in quests.OrderBy(q => q.name))
             {
-                if (!allCompletedQuests.Contains(quest) && quest.requiredQuests.All(allCompletedQuests.Contains))
+                if (!allCompletedQuests.Contains(quest))
                 {
                     AddQuestExpedition(quest);
                 }
