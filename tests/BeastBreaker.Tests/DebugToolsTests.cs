@@ -1,7 +1,6 @@
 using System.Linq;
 using BeastBreaker.Data;
 using BeastBreaker.Dialogue;
-using BeastBreaker.UI.ExpeditionDetails;
 using HomeBaseHost;
 using UnityEngine;
 using Xunit;
@@ -114,26 +113,34 @@ namespace BeastBreaker.Tests
             Assert.False(tester.activeSelf);
         }
 
+        static string WeaponShown() => HomeBaseScene.Screen().Split('\n').Single(line => line.Contains("/weaponDetailsPanelView: ")).Split(": ")[1];
+
         [Fact]
-        public void TestQuestAndPlayExpeditionOpenThePreDepartureScreen()
+        public void TestQuestAndPlayExpeditionOpenThePreDepartureScreenOfTheChosenExpedition()
         {
             HomeBaseScene scene = EnterWithTools();
-            QuestData quest = HomeBaseScene.Assets<QuestData>().OrderBy(q => q.name).Last();
+            QuestData quest = HomeBaseScene.Assets<QuestData>().First(q => q.name == "CinderHunt");
             GlobalGameData.I.avatarData.availableExpeditions.RemoveAll(e => e.quest == quest);
 
             Run(scene, "TestQuest", "Choice_" + quest.name);
+            Scene.PressThrough(scene);
 
             Assert.Same(quest, GlobalGameData.I.selectedExpedition.quest);
-            Assert.NotNull(Object.FindObjectOfType<ExpeditionDetailsMenuController>());
+            // The quest forces a bow and needs a companion: the details screen shows both.
+            Assert.Equal("Bow & Arrow", WeaponShown());
+            Assert.Contains("This hunt needs a companion.", HomeBaseScene.Screen());
+            Assert.True(Scene.Shows("ExpeditionDetailsMenuController/goBackButton"));
 
             scene = EnterWithTools();
             Run(scene, "PlayExpedition", "Choice_Sea", "Choice_ReefCrab");
+            Scene.PressThrough(scene);
 
             ExpeditionData expedition = GlobalGameData.I.selectedExpedition;
             Assert.Equal("Sea", expedition.biome.name);
             Assert.Equal("ReefCrab", expedition.beast.identity.name);
             Assert.Equal(GlobalGameData.I.avatarData.renownLevel, expedition.beast.level);
-            Assert.True(Scene.Shows("departButton") || Scene.Shows("nextButton"));
+            Assert.Equal("Sword & Shield", WeaponShown());
+            Assert.True(Scene.Shows("ExpeditionDetailsMenuController/departButton"));
         }
     }
 }

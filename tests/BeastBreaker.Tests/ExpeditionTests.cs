@@ -2,6 +2,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using BeastBreaker.Data;
+using BeastBreaker.Data.AvatarEquipment;
 using BeastBreaker.UI;
 using Galnefen;
 using HomeBaseHost;
@@ -88,7 +89,7 @@ namespace BeastBreaker.Tests
         }
 
         [Fact]
-        public void AForcedWeaponQuestHintsForACompanionGoingBackRestoresTheWeaponAndSwapButtonsOpenTheirMenus()
+        public void HintsShowTheFirstMissingPieceAForcedWeaponIsRestoredOnGoingBackAndSwapButtonsOpenTheirMenus()
         {
             HomeBaseScene scene = OpenDetails(Panel + "#5");
 
@@ -112,6 +113,19 @@ namespace BeastBreaker.Tests
             Assert.True(Scene.Shows("ArmorSelectMenuController/view/backButton"));
             scene.Run("cancel");
             Assert.True(Scene.Shows("buttonGroup/armorDetailsPanelView/swapButton"));
+
+            // The checks run weapon, armor, companion: only the first that fails hints, and depart hides.
+            AvatarEquipmentData equipment = GlobalGameData.I.avatarData.equipment;
+            equipment.UnequipArmor();
+            scene.Run("press goBackButton");
+            scene.Run($"press {Panel}#5/button");
+            Assert.Equal(new[] { "Choose armor to depart." }, Texts("Hint"));
+            Assert.False(Scene.Shows("departButton"));
+            equipment.GetEquippedWeapons(WeaponType.Bow).ToList().ForEach(equipment.UnequipWeapon);
+            scene.Run("press goBackButton");
+            scene.Run($"press {Panel}#5/button");
+            Assert.Equal(new[] { "Finish a weapon to depart." }, Texts("Hint"));
+            Assert.False(Scene.Shows("departButton"));
         }
 
         [Fact]
