@@ -4,7 +4,10 @@ using UnityEngine;
 
 namespace BeastBreaker
 {
-    /// <summary>The scene's toolbox: the scene transitioner and the shared menus, made from their prefabs on demand.</summary>
+    /// <summary>
+    /// The scene's toolbox: the scene transitioner and the shared menus, made from their prefabs on
+    /// demand.
+    /// </summary>
     public class BBToolbox : MonoBehaviour
     {
         public static BBToolbox I { get; private set; }

@@ -2,13 +2,17 @@ using BeastBreaker.Data;
 
 namespace BeastBreaker
 {
-    /// <summary>A companion as the player has it: its data and whether it is upgraded.</summary>
+    /// <summary>
+    /// A companion as the player has it: its data and whether it is upgraded.
+    /// </summary>
     public class CompanionDataInstance
     {
         public CompanionData data;
         public bool isUpgraded;
 
-        /// <summary>The tooltip text: name, tracking ability, and the upgrade.</summary>
+        /// <summary>
+        /// The tooltip text: name, tracking ability, and the upgrade.
+        /// </summary>
         public string GetTooltipDetail(bool showName = true, bool showAbility = true)
         {
             string detail = showName ? data.displayName : "";

@@ -5,12 +5,16 @@ using UnityEngine.AddressableAssets;
 
 namespace BeastBreaker
 {
-    /// <summary>The running game's state: the avatar, quests, dialogue and the chosen expedition.</summary>
+    /// <summary>
+    /// The running game's state: the avatar, quests, dialogue and the chosen expedition.
+    /// </summary>
     public class GlobalGameData
     {
         public static GlobalGameData I { get; set; }
 
-        /// <summary>False once torn down (or before a game is started).</summary>
+        /// <summary>
+        /// False once torn down (or before a game is started).
+        /// </summary>
         public static bool isValid => I != null;
 
         public AvatarData avatarData;
@@ -18,7 +22,9 @@ namespace BeastBreaker
         public DialogueManager dialogueManager;
         public ExpeditionData selectedExpedition;
 
-        /// <summary>Starts a new game from the content asset "NewGame" (an AvatarData).</summary>
+        /// <summary>
+        /// Starts a new game from the content asset "NewGame" (an AvatarData).
+        /// </summary>
         public static async Task<GlobalGameData> StartNewGame()
         {
             AvatarData avatarData = await Addressables.LoadAssetAsync<AvatarData>("NewGame").Task;

@@ -1,6 +1,8 @@
 namespace BeastBreaker
 {
-    /// <summary>The home base rooms in sliding order (0 is no room); older names are aliases.</summary>
+    /// <summary>
+    /// The home base rooms in sliding order (0 is no room); older names are aliases.
+    /// </summary>
     public enum HomeBaseRoom
     {
         None = 0,

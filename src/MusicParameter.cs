@@ -1,6 +1,8 @@
 namespace BeastBreaker
 {
-    /// <summary>The home base music layers, one per room; the older level names are aliases.</summary>
+    /// <summary>
+    /// The home base music layers, one per room; the older level names are aliases.
+    /// </summary>
     public enum MusicParameter
     {
         None,

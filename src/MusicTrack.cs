@@ -1,6 +1,8 @@
 namespace BeastBreaker
 {
-    /// <summary>The music tracks the sound controller plays.</summary>
+    /// <summary>
+    /// The music tracks the sound controller plays.
+    /// </summary>
     public enum MusicTrack
     {
         Homebase

@@ -3,7 +3,9 @@ using System.Linq;
 
 namespace BeastBreaker
 {
-    /// <summary>The data objects handed to a scene when it loads.</summary>
+    /// <summary>
+    /// The data objects handed to a scene when it loads.
+    /// </summary>
     public class SceneData
     {
         public readonly List<object> data;

@@ -1,6 +1,8 @@
 namespace BeastBreaker
 {
-    /// <summary>The game's scenes.</summary>
+    /// <summary>
+    /// The game's scenes.
+    /// </summary>
     public enum SceneID
     {
         HomeBase,

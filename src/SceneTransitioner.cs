@@ -4,10 +4,15 @@ using UnityEngine;
 
 namespace BeastBreaker
 {
-    /// <summary>Moves between scenes; the other scenes are not in this project, so a load is logged and its data kept.</summary>
+    /// <summary>
+    /// Moves between scenes; the other scenes are not in this project, so a load is logged and its
+    /// data kept.
+    /// </summary>
     public class SceneTransitioner
     {
-        /// <summary>How the scene was reached.</summary>
+        /// <summary>
+        /// How the scene was reached.
+        /// </summary>
         public class SceneTransitionMetadata
         {
             public bool justLoadedSave;

@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace BeastBreaker
 {
-    /// <summary>The game's sound: keeps the music tracks that play and each music parameter's value.</summary>
+    /// <summary>
+    /// The game's sound: keeps the music tracks that play and each music parameter's value.
+    /// </summary>
     public class SoundController
     {
         public static SoundController I { get; } = new SoundController();
@@ -34,7 +36,9 @@ namespace BeastBreaker
             Debug.Log("Music: stop all tracks");
         }
 
-        /// <summary>Sets a room's music layer: its level, and 1 if it is the room entered, else 0.</summary>
+        /// <summary>
+        /// Sets a room's music layer: its level, and 1 if it is the room entered, else 0.
+        /// </summary>
         public void SetMusicRoomParameter(MusicParameter parameter, int level, int isCurrentRoom)
         {
             parameters[parameter] = level;

@@ -18,19 +18,34 @@ namespace HomeBaseHost
     {
         public readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
         public readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
-        /// <summary>Field name (or "Owner.field") to the component type of the pool's prefab.</summary>
+        /// <summary>
+        /// Field name (or "Owner.field") to the component type of the pool's prefab.
+        /// </summary>
         public readonly Dictionary<string, Type> poolItems = new Dictionary<string, Type>();
-        /// <summary>Field name to the content asset or prefab key it refers to.</summary>
+        /// <summary>
+        /// Field name to the content asset or prefab key it refers to.
+        /// </summary>
         public readonly Dictionary<string, string> assets = new Dictionary<string, string>();
-        /// <summary>The prefab template each component type's "...Prefab" fields get.</summary>
+        /// <summary>
+        /// The prefab template each component type's "...Prefab" fields get.
+        /// </summary>
         public readonly Dictionary<Type, Component> prefabs = new Dictionary<Type, Component>();
-        /// <summary>"Owner.field" of [Cached] fields the scene holds on a child object rather than the same one.</summary>
+        /// <summary>
+        /// "Owner.field" of [Cached] fields the scene holds on a child object rather than the same
+        /// one.
+        /// </summary>
         public readonly HashSet<string> cachedOnChild = new HashSet<string>();
-        /// <summary>"Owner.field" of a component array to the number of elements the scene holds (each a child made the same way).</summary>
+        /// <summary>
+        /// "Owner.field" of a component array to the number of elements the scene holds (each a
+        /// child made the same way).
+        /// </summary>
         public readonly Dictionary<string, int> arrays = new Dictionary<string, int>();
         readonly List<Component> building = new List<Component>();
 
-        /// <summary>Makes an object with the component under parent (an inactive root when null) and fills it.</summary>
+        /// <summary>
+        /// Makes an object with the component under parent (an inactive root when null) and fills
+        /// it.
+        /// </summary>
         public Component Make(Type type, string name, Transform parent)
         {
             GameObject gameObject = new GameObject(name);
@@ -49,14 +64,18 @@ namespace HomeBaseHost
 
         public T Make<T>(string name, Transform parent) where T : Component => (T)Make(typeof(T), name, parent);
 
-        /// <summary>Makes the objects held once, first, so that every field of their type gets them.</summary>
+        /// <summary>
+        /// Makes the objects held once, first, so that every field of their type gets them.
+        /// </summary>
         public void MakeShared(Transform parent, params Type[] types)
         {
             List<Component> made = types.Select(type => shared[type] = new GameObject(type.Name).AddComponentUnder(parent, Concrete(type))).ToList();
             made.ForEach(Fill);
         }
 
-        /// <summary>Makes a prefab template: built like a scene object, then handed to the asset system.</summary>
+        /// <summary>
+        /// Makes a prefab template: built like a scene object, then handed to the asset system.
+        /// </summary>
         public Component MakePrefab(Type type, string key, params Type[] alongside)
         {
             Component component = Make(type, key, null);

@@ -4,7 +4,9 @@ using UnityEngine.AddressableAssets;
 
 namespace BeastBreaker.AssetManagement
 {
-    /// <summary>An addressable reference to a ScriptableObject asset.</summary>
+    /// <summary>
+    /// An addressable reference to a ScriptableObject asset.
+    /// </summary>
     [Serializable]
     public class AssetReferenceScriptableObject : AssetReferenceT<ScriptableObject>
     {

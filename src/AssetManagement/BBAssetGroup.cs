@@ -1,6 +1,8 @@
 namespace BeastBreaker.AssetManagement
 {
-    /// <summary>The lifetime group a loaded asset belongs to; a group is unloaded all at once.</summary>
+    /// <summary>
+    /// The lifetime group a loaded asset belongs to; a group is unloaded all at once.
+    /// </summary>
     public enum BBAssetGroup
     {
         Common,

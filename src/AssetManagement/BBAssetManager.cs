@@ -6,7 +6,9 @@ using Object = UnityEngine.Object;
 
 namespace BeastBreaker.AssetManagement
 {
-    /// <summary>Loads addressable assets and remembers them by group until the group is unloaded.</summary>
+    /// <summary>
+    /// Loads addressable assets and remembers them by group until the group is unloaded.
+    /// </summary>
     public class BBAssetManager
     {
         public static BBAssetManager I { get; } = new BBAssetManager();
@@ -29,7 +31,9 @@ namespace BeastBreaker.AssetManagement
             onLoaded(await Load<T>(reference, assetGroup, assetDebugName));
         }
 
-        /// <summary>The same load for callers that name the debug text <c>description</c>.</summary>
+        /// <summary>
+        /// The same load for callers that name the debug text <c>description</c>.
+        /// </summary>
         public async void Load<T>(AssetReference reference, Action<T> onLoaded, BBAssetGroup assetGroup, string description) where T : Object
         {
             onLoaded(await Load<T>(reference, assetGroup, description));

@@ -2,7 +2,9 @@ using BeastBreaker.Data;
 
 namespace BeastBreaker.Beasts
 {
-    /// <summary>The stats of a beast met on an expedition: its species and level.</summary>
+    /// <summary>
+    /// The stats of a beast met on an expedition: its species and level.
+    /// </summary>
     public class BeastStats
     {
         public BeastIdentity identity;

@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace BeastBreaker.Characters
 {
-    /// <summary>A character's sprites: shows one expression (by name, e.g. "Default") at a time.</summary>
+    /// <summary>
+    /// A character's sprites: shows one expression (by name, e.g. "Default") at a time.
+    /// </summary>
     public class CharacterSpriteCollection : MonoBehaviour
     {
         public BBAssetGroup assetGroup;
@@ -15,7 +17,9 @@ namespace BeastBreaker.Characters
             this.expression = expression;
         }
 
-        /// <summary>The expressions' sprites are part of this object here, so nothing is left to load.</summary>
+        /// <summary>
+        /// The expressions' sprites are part of this object here, so nothing is left to load.
+        /// </summary>
         public Task Preload(string expression)
         {
             return Task.CompletedTask;

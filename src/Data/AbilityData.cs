@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>A weapon ability asset; its asset name is the name shown.</summary>
+    /// <summary>
+    /// A weapon ability asset; its asset name is the name shown.
+    /// </summary>
     public class AbilityData : ScriptableObject
     {
     }

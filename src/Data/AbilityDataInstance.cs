@@ -2,7 +2,9 @@ using System;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>An ability as the avatar has it: the data and whether it is upgraded.</summary>
+    /// <summary>
+    /// An ability as the avatar has it: the data and whether it is upgraded.
+    /// </summary>
     [Serializable]
     public class AbilityDataInstance
     {

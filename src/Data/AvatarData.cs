@@ -6,7 +6,9 @@ using UnityEngine;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>The player's state; the content asset "NewGame" holds a new game's starting values.</summary>
+    /// <summary>
+    /// The player's state; the content asset "NewGame" holds a new game's starting values.
+    /// </summary>
     public class AvatarData : ScriptableObject
     {
         static readonly System.Random random = new System.Random();
@@ -40,13 +42,17 @@ namespace BeastBreaker.Data
             return currentBiomes.Any(b => b.name == biomeName);
         }
 
-        /// <summary>Whether the companion is at the home base.</summary>
+        /// <summary>
+        /// Whether the companion is at the home base.
+        /// </summary>
         public bool GetCompanionVisibility(CompanionData companion)
         {
             return unlockedCompanions.Contains(companion);
         }
 
-        /// <summary>Whether the companion can join an expedition.</summary>
+        /// <summary>
+        /// Whether the companion can join an expedition.
+        /// </summary>
         public bool GetCompanionUsability(CompanionData companion)
         {
             return unlockedCompanions.Contains(companion) && !companion.disabled;

@@ -4,7 +4,9 @@ using System.Linq;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>The player's sparks and motes of each kind, and which kinds are discovered.</summary>
+    /// <summary>
+    /// The player's sparks and motes of each kind, and which kinds are discovered.
+    /// </summary>
     [Serializable]
     public class AvatarSparkData
     {
@@ -44,7 +46,9 @@ namespace BeastBreaker.Data
             return Find(spark)?.motes ?? 0;
         }
 
-        /// <summary>Marks every kind held for the first time (a spark or a mote) as discovered.</summary>
+        /// <summary>
+        /// Marks every kind held for the first time (a spark or a mote) as discovered.
+        /// </summary>
         public List<SparkData> DiscoverNewSparks()
         {
             List<SparkData> discovered = new List<SparkData>();

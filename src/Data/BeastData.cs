@@ -2,7 +2,9 @@ using System;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>The beast of one expedition: its species and level.</summary>
+    /// <summary>
+    /// The beast of one expedition: its species and level.
+    /// </summary>
     [Serializable]
     public class BeastData
     {

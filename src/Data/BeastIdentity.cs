@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>A beast species asset and the motes it drops.</summary>
+    /// <summary>
+    /// A beast species asset and the motes it drops.
+    /// </summary>
     public class BeastIdentity : ScriptableObject
     {
         public string displayName;

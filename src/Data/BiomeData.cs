@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>A biome asset: its beasts, map locations (one per pin index) and mote drops.</summary>
+    /// <summary>
+    /// A biome asset: its beasts, map locations (one per pin index) and mote drops.
+    /// </summary>
     public class BiomeData : ScriptableObject
     {
         public Biome biome;

@@ -3,7 +3,9 @@ using UnityEngine.AddressableAssets;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>A companion asset: names, order in lists and line-ups, sprites and expressions.</summary>
+    /// <summary>
+    /// A companion asset: names, order in lists and line-ups, sprites and expressions.
+    /// </summary>
     public class CompanionData : ScriptableObject
     {
         public string id;

@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>One expedition on the board: a random one (biome, beast, pin) or a quest's.</summary>
+    /// <summary>
+    /// One expedition on the board: a random one (biome, beast, pin) or a quest's.
+    /// </summary>
     [Serializable]
     public class ExpeditionData
     {
@@ -12,7 +14,9 @@ namespace BeastBreaker.Data
         public BiomeData biome;
         public BeastData beast;
         public QuestData quest;
-        /// <summary>The map pin of the biome; -1 for quests (their pins go by quest name).</summary>
+        /// <summary>
+        /// The map pin of the biome; -1 for quests (their pins go by quest name).
+        /// </summary>
         public int pinIndex;
         public int cluesFound;
 
@@ -40,13 +44,17 @@ namespace BeastBreaker.Data
             return HasEnoughRenown(avatarData) && HasFoundEnoughClues();
         }
 
-        /// <summary>A completed quest's expedition stays listed nowhere.</summary>
+        /// <summary>
+        /// A completed quest's expedition stays listed nowhere.
+        /// </summary>
         public bool CanBeSeenInExpeditionList()
         {
             return !hasQuest || GlobalGameData.I == null || !GlobalGameData.I.questManager.allCompletedQuests.Contains(quest);
         }
 
-        /// <summary>By display biome, random expeditions before quests, then by pin and name.</summary>
+        /// <summary>
+        /// By display biome, random expeditions before quests, then by pin and name.
+        /// </summary>
         public static int SortByBiome(ExpeditionData a, ExpeditionData b)
         {
             int result = ((int)a.displayBiome.biome).CompareTo((int)b.displayBiome.biome);

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>Values by level: values[0] is level 1; past the end it goes on by the last step.</summary>
+    /// <summary>
+    /// Values by level: values[0] is level 1; past the end it goes on by the last step.
+    /// </summary>
     public class LinearTable : ScriptableObject
     {
         public int[] values = new int[0];

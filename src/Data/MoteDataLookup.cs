@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>Which mote types (spark names) an expedition drops, and their spark data.</summary>
+    /// <summary>
+    /// Which mote types (spark names) an expedition drops, and their spark data.
+    /// </summary>
     public class MoteDataLookup : ScriptableObject
     {
         public SparkData[] sparks = new SparkData[0];

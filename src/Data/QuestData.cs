@@ -5,13 +5,17 @@ using UnityEngine.AddressableAssets;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>A quest asset: where it happens, what it requires and what it forces on the player.</summary>
+    /// <summary>
+    /// A quest asset: where it happens, what it requires and what it forces on the player.
+    /// </summary>
     public class QuestData : ScriptableObject
     {
         public string displayName;
         public string description;
         public BiomeData biome;
-        /// <summary>The biome the board groups it under; the quest's biome when empty.</summary>
+        /// <summary>
+        /// The biome the board groups it under; the quest's biome when empty.
+        /// </summary>
         public BiomeData displayBiome;
         public BeastIdentity beast;
         public int beastLevel = 1;
@@ -29,7 +33,9 @@ namespace BeastBreaker.Data
         public bool hasClues => clues != null && clues.count > 0;
     }
 
-    /// <summary>The clues a quest needs before it can be taken.</summary>
+    /// <summary>
+    /// The clues a quest needs before it can be taken.
+    /// </summary>
     [Serializable]
     public class QuestClueData
     {

@@ -7,7 +7,9 @@ using UnityEngine.AddressableAssets;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>The completed quests, and the quest expeditions offered to the player.</summary>
+    /// <summary>
+    /// The completed quests, and the quest expeditions offered to the player.
+    /// </summary>
     [Serializable]
     public class QuestManager
     {
@@ -15,7 +17,9 @@ namespace BeastBreaker.Data
 
         public bool didWinGame => allCompletedQuests.Any(q => q.isFinalBoss);
 
-        /// <summary>Offers each quest that is neither completed nor offered.</summary>
+        /// <summary>
+        /// Offers each quest that is neither completed nor offered.
+        /// </summary>
         public async Task SetupNewQuests()
         {
             var quests = await Addressables.LoadAssetsAsync<QuestData>("QuestData", null).Task;

@@ -3,7 +3,9 @@ using UnityEngine.AddressableAssets;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>A spark kind asset (a mote type has the same name).</summary>
+    /// <summary>
+    /// A spark kind asset (a mote type has the same name).
+    /// </summary>
     public class SparkData : ScriptableObject
     {
         public string displayName;

@@ -2,7 +2,9 @@ using BeastBreaker.Beasts;
 
 namespace BeastBreaker.Data
 {
-    /// <summary>The result of tracking, handed to the overworld scene.</summary>
+    /// <summary>
+    /// The result of tracking, handed to the overworld scene.
+    /// </summary>
     public class TrackingData
     {
         public BeastIdentity beastIdentity;

@@ -1,6 +1,9 @@
 namespace BeastBreaker.Data
 {
-    /// <summary>Weapon kinds; aliases name the same value (the tabs enable on one name and filter on the other).</summary>
+    /// <summary>
+    /// Weapon kinds; aliases name the same value (the tabs enable on one name and filter on the
+    /// other).
+    /// </summary>
     public enum WeaponType
     {
         Sword,

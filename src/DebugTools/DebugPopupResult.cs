@@ -4,7 +4,9 @@ using Galnefen;
 
 namespace BeastBreaker.DebugTools
 {
-    /// <summary>What the player picks in a debug popup, handed to the handler given to Then.</summary>
+    /// <summary>
+    /// What the player picks in a debug popup, handed to the handler given to Then.
+    /// </summary>
     public class DebugPopupResult
     {
         Action<int> handler;

@@ -1,6 +1,8 @@
 namespace BeastBreaker.DebugTools
 {
-    /// <summary>A debug tool that the tool view shows as a button and runs when pressed.</summary>
+    /// <summary>
+    /// A debug tool that the tool view shows as a button and runs when pressed.
+    /// </summary>
     public abstract class DebugTool
     {
         protected readonly DebugToolViewController viewController;

@@ -5,7 +5,9 @@ using UnityEngine;
 
 namespace BeastBreaker.DebugTools
 {
-    /// <summary>The debug tool view: a button per tool, a choice popup and a whole-number popup.</summary>
+    /// <summary>
+    /// The debug tool view: a button per tool, a choice popup and a whole-number popup.
+    /// </summary>
     public class DebugToolViewController : MonoBehaviour
     {
         [SerializeField] ToggleButton toolButton;
@@ -40,7 +42,9 @@ namespace BeastBreaker.DebugTools
             confirmButton.onConfirm -= OnConfirmValue;
         }
 
-        /// <summary>Adds a button, named after the tool without spaces, that runs the tool.</summary>
+        /// <summary>
+        /// Adds a button, named after the tool without spaces, that runs the tool.
+        /// </summary>
         public void AddTool(DebugTool tool)
         {
             ToggleButton button = MakeButton(toolButton, tool.name);
@@ -60,7 +64,9 @@ namespace BeastBreaker.DebugTools
             return popup = new DebugPopupResult();
         }
 
-        /// <summary>A whole number, from 1, set with the plus and minus buttons and given on confirm.</summary>
+        /// <summary>
+        /// A whole number, from 1, set with the plus and minus buttons and given on confirm.
+        /// </summary>
         public DebugPopupResult ShowValuePopup()
         {
             ClosePopup();

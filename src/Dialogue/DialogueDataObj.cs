@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace BeastBreaker.Dialogue
 {
-    /// <summary>A conversation: its lines in order, each with its speaker.</summary>
+    /// <summary>
+    /// A conversation: its lines in order, each with its speaker.
+    /// </summary>
     public class DialogueDataObj : ScriptableObject
     {
         [Serializable]

@@ -7,7 +7,9 @@ using UnityEngine.AddressableAssets;
 
 namespace BeastBreaker.Dialogue
 {
-    /// <summary>Picks the dialogue scripts a trigger starts and remembers which have completed.</summary>
+    /// <summary>
+    /// Picks the dialogue scripts a trigger starts and remembers which have completed.
+    /// </summary>
     public class DialogueManager
     {
         public readonly HashSet<string> completedScripts = new HashSet<string>();
@@ -17,18 +19,25 @@ namespace BeastBreaker.Dialogue
 
         List<DialogueScriptMetadata> loadedScripts;
 
-        /// <summary>Every script of the content data (label "DialogueScriptMetadata"), loaded on first use.</summary>
+        /// <summary>
+        /// Every script of the content data (label "DialogueScriptMetadata"), loaded on first use.
+        /// </summary>
         public List<DialogueScriptMetadata> scripts => loadedScripts ??= Addressables
             .LoadAssetsAsync<DialogueScriptMetadata>("DialogueScriptMetadata", null).Result.ToList();
 
-        /// <summary>The triggers of talk-point scripts: these wait on their companion's talk button.</summary>
+        /// <summary>
+        /// The triggers of talk-point scripts: these wait on their companion's talk button.
+        /// </summary>
         static readonly DialogueScriptTrigger[] talkPointTriggers =
         {
             DialogueScriptTrigger.UnlockParameter, DialogueScriptTrigger.BarkGallary,
             DialogueScriptTrigger.NoHaula, DialogueScriptTrigger.Cooldown
         };
 
-        /// <summary>Hands the trigger's pending scripts, with the pending talk-point scripts, to every handler in turn.</summary>
+        /// <summary>
+        /// Hands the trigger's pending scripts, with the pending talk-point scripts, to every
+        /// handler in turn.
+        /// </summary>
         public async Task Trigger(DialogueScriptTrigger trigger)
         {
             DialogueScriptMetadata[] found = GetPendingScripts(s => s.trigger == trigger
@@ -64,7 +73,9 @@ namespace BeastBreaker.Dialogue
             completedScripts.Add(id);
         }
 
-        /// <summary>The script whose conversation is the named dialogue asset (or whose id is that name).</summary>
+        /// <summary>
+        /// The script whose conversation is the named dialogue asset (or whose id is that name).
+        /// </summary>
         public DialogueScriptMetadata GetMetadata(string name)
         {
             return scripts.FirstOrDefault(s => s.dialogueData != null && s.dialogueData.name == name)
@@ -81,7 +92,9 @@ namespace BeastBreaker.Dialogue
             enabledAccessPoints.Clear();
         }
 
-        /// <summary>A story phase's progress is the number of its scripts completed so far.</summary>
+        /// <summary>
+        /// A story phase's progress is the number of its scripts completed so far.
+        /// </summary>
         public int GetStoryPhaseProgress(string phase)
         {
             return scripts.Count(s => s.storyPhase == phase && completedScripts.Contains(s.id));

@@ -6,7 +6,9 @@ using UnityEngine.UI;
 
 namespace BeastBreaker.Dialogue
 {
-    /// <summary>The dialogue overlay: shows a conversation line by line, each until the player presses next.</summary>
+    /// <summary>
+    /// The dialogue overlay: shows a conversation line by line, each until the player presses next.
+    /// </summary>
     public class DialogueOverlayController : MonoBehaviour
     {
         [SerializeField] Image backgroundImage;

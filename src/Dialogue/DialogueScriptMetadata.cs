@@ -2,7 +2,10 @@ using UnityEngine;
 
 namespace BeastBreaker.Dialogue
 {
-    /// <summary>One dialogue script: when it plays, for whom, its conversation and its place in a story phase.</summary>
+    /// <summary>
+    /// One dialogue script: when it plays, for whom, its conversation and its place in a story
+    /// phase.
+    /// </summary>
     public class DialogueScriptMetadata : ScriptableObject
     {
         public DialogueScriptTrigger trigger;

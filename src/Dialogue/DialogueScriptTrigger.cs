@@ -1,6 +1,8 @@
 namespace BeastBreaker.Dialogue
 {
-    /// <summary>The game moments that can start dialogue scripts.</summary>
+    /// <summary>
+    /// The game moments that can start dialogue scripts.
+    /// </summary>
     public enum DialogueScriptTrigger
     {
         HomebaseEnter,

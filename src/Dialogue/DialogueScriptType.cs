@@ -1,6 +1,8 @@
 namespace BeastBreaker.Dialogue
 {
-    /// <summary>Whether a script plays by itself or waits on its companion's talk point.</summary>
+    /// <summary>
+    /// Whether a script plays by itself or waits on its companion's talk point.
+    /// </summary>
     public enum DialogueScriptType
     {
         Default,

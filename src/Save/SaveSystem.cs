@@ -12,12 +12,17 @@ using Object = UnityEngine.Object;
 
 namespace BeastBreaker.Save
 {
-    /// <summary>Writes the avatar's state to the home base save file as JSON.</summary>
+    /// <summary>
+    /// Writes the avatar's state to the home base save file as JSON.
+    /// </summary>
     public class SaveSystem
     {
         public static SaveSystem I { get; } = new SaveSystem();
 
-        /// <summary>Saves/homebase.json beside the program, or in the folder that BEASTBREAKER_SAVE_DIR names.</summary>
+        /// <summary>
+        /// Saves/homebase.json beside the program, or in the folder that BEASTBREAKER_SAVE_DIR
+        /// names.
+        /// </summary>
         public string savePath => Path.Combine(Environment.GetEnvironmentVariable("BEASTBREAKER_SAVE_DIR")
                                                ?? Path.Combine(AppContext.BaseDirectory, "Saves"), "homebase.json");
 
@@ -64,7 +69,9 @@ namespace BeastBreaker.Save
             return Task.CompletedTask;
         }
 
-        /// <summary>Writes an asset (or any engine object) as its name.</summary>
+        /// <summary>
+        /// Writes an asset (or any engine object) as its name.
+        /// </summary>
         class AssetNameConverter : JsonConverter<Object>
         {
             public override bool CanConvert(Type typeToConvert) => typeof(Object).IsAssignableFrom(typeToConvert);

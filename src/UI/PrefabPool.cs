@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace BeastBreaker.UI
 {
-    /// <summary>Spawns copies of a prefab under this object and reuses the ones despawned.</summary>
+    /// <summary>
+    /// Spawns copies of a prefab under this object and reuses the ones despawned.
+    /// </summary>
     public class PrefabPool : MonoBehaviour
     {
         public GameObject prefab;

@@ -3,7 +3,9 @@ using System;
 
 namespace FMODUnity
 {
-    /// <summary>Marks an FMOD event path field.</summary>
+    /// <summary>
+    /// Marks an FMOD event path field.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
     public class EventRefAttribute : Attribute
     {

@@ -5,7 +5,9 @@ using System.Threading.Tasks;
 
 namespace Galnefen
 {
-    /// <summary>Multicast callback: handlers are added with += and run in order by Invoke.</summary>
+    /// <summary>
+    /// Multicast callback: handlers are added with += and run in order by Invoke.
+    /// </summary>
     public class AsyncCallback<T>
     {
         private readonly List<Action<T>> handlers = new List<Action<T>>();
@@ -13,7 +15,9 @@ namespace Galnefen
         public static AsyncCallback<T> operator +(AsyncCallback<T> callback, Action<T> handler) => Add(callback, handler);
         public static AsyncCallback<T> operator -(AsyncCallback<T> callback, Action<T> handler) => Remove(callback, handler);
 
-        /// <summary>Calls every handler in order.</summary>
+        /// <summary>
+        /// Calls every handler in order.
+        /// </summary>
         public Task Invoke(T arg)
         {
             foreach (Action<T> handler in handlers.ToArray())

@@ -6,16 +6,22 @@ using UnityEngine;
 
 namespace Galnefen
 {
-    /// <summary>Async helpers on the engine's frame loop.</summary>
+    /// <summary>
+    /// Async helpers on the engine's frame loop.
+    /// </summary>
     public static class AsyncUtils
     {
-        /// <summary>Completes on the next frame (the context argument is unused here).</summary>
+        /// <summary>
+        /// Completes on the next frame (the context argument is unused here).
+        /// </summary>
         public static async Task WaitOneFrame(object context = null)
         {
             await Await.NextUpdate();
         }
 
-        /// <summary>Runs the task without awaiting it; an exception is logged.</summary>
+        /// <summary>
+        /// Runs the task without awaiting it; an exception is logged.
+        /// </summary>
         public static async void FireAndForget(Func<Task> action)
         {
             try

@@ -7,7 +7,9 @@ using UnityEngine;
 
 namespace Galnefen
 {
-    /// <summary>Input service: one-frame actions and cancel, disabled while any disable request is held.</summary>
+    /// <summary>
+    /// Input service: one-frame actions and cancel, disabled while any disable request is held.
+    /// </summary>
     public class GalnefenInput
     {
         private static GalnefenInput instance;

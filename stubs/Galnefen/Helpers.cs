@@ -4,10 +4,14 @@ using UnityEngine;
 
 namespace Galnefen
 {
-    /// <summary>Small numeric helpers.</summary>
+    /// <summary>
+    /// Small numeric helpers.
+    /// </summary>
     public static class VoHelp
     {
-        /// <summary>Wraps value into [min, max) (max exclusive).</summary>
+        /// <summary>
+        /// Wraps value into [min, max) (max exclusive).
+        /// </summary>
         public static int Wrap(int value, int min, int max)
         {
             int range = max - min;
@@ -19,7 +23,9 @@ namespace Galnefen
         }
     }
 
-    /// <summary>The framework's layout group; no layout is computed here.</summary>
+    /// <summary>
+    /// The framework's layout group; no layout is computed here.
+    /// </summary>
     public class VoLayoutGroup : MonoBehaviour
     {
         public static void SetDirtyGlobal()
@@ -27,7 +33,9 @@ namespace Galnefen
         }
     }
 
-    /// <summary>Scrolls a list to its selected element; nothing scrolls here.</summary>
+    /// <summary>
+    /// Scrolls a list to its selected element; nothing scrolls here.
+    /// </summary>
     public class ScrollToSelected : MonoBehaviour
     {
         public void ScrollTo(RectTransform target)
@@ -35,7 +43,9 @@ namespace Galnefen
         }
     }
 
-    /// <summary>Which input device the player is using: always keyboard and mouse here.</summary>
+    /// <summary>
+    /// Which input device the player is using: always keyboard and mouse here.
+    /// </summary>
     public static class PlatformState
     {
         public static bool isUsingGamepad { get; }

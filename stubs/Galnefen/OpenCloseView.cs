@@ -6,7 +6,9 @@ using UnityEngine;
 
 namespace Galnefen
 {
-    /// <summary>Base view with awaitable Open/Close and hooks when opening finishes and closing starts.</summary>
+    /// <summary>
+    /// Base view with awaitable Open/Close and hooks when opening finishes and closing starts.
+    /// </summary>
     public class OpenCloseView : MonoBehaviour
     {
         private Animator cachedAnimator;

@@ -11,13 +11,17 @@ namespace Galnefen
         Quit
     }
 
-    /// <summary>How a pause ended.</summary>
+    /// <summary>
+    /// How a pause ended.
+    /// </summary>
     public struct UnpauseResult
     {
         public UnpauseType type;
     }
 
-    /// <summary>Shows the pause menu until the player resumes or quits.</summary>
+    /// <summary>
+    /// Shows the pause menu until the player resumes or quits.
+    /// </summary>
     public class PauseMenuController : MonoBehaviour
     {
         private static PauseMenuController current;
@@ -30,7 +34,9 @@ namespace Galnefen
 
         private TaskCompletionSource<UnpauseResult> choice;
 
-        /// <summary>Shows the menu and completes with the player's choice.</summary>
+        /// <summary>
+        /// Shows the menu and completes with the player's choice.
+        /// </summary>
         public async Task<UnpauseResult> ResolvePause(bool pauseGame)
         {
             choice = new TaskCompletionSource<UnpauseResult>();

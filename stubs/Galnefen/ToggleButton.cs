@@ -17,7 +17,9 @@ using UnityEngine.EventSystems;
 
 namespace Galnefen
 {
-    /// <summary>A button that can be confirmed, selected and (optionally) toggled.</summary>
+    /// <summary>
+    /// A button that can be confirmed, selected and (optionally) toggled.
+    /// </summary>
     public class ToggleButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     {
         public Action onConfirm;
@@ -55,7 +57,9 @@ namespace Galnefen
             }
         }
 
-        /// <summary>The group set by code, else the nearest group above in the hierarchy.</summary>
+        /// <summary>
+        /// The group set by code, else the nearest group above in the hierarchy.
+        /// </summary>
         public ToggleButtonGroup group
         {
             get => assignedGroup != null ? assignedGroup : GetComponentInParent<ToggleButtonGroup>();

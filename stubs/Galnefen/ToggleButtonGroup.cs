@@ -10,7 +10,9 @@ using UnityEngine;
 
 namespace Galnefen
 {
-    /// <summary>Focus and selection among the ToggleButtons of one group.</summary>
+    /// <summary>
+    /// Focus and selection among the ToggleButtons of one group.
+    /// </summary>
     public class ToggleButtonGroup : MonoBehaviour
     {
         private class Request
@@ -23,7 +25,9 @@ namespace Galnefen
         private static readonly List<Request> pending = new List<Request>();
         private static ToggleButtonGroup focused;
 
-        /// <summary>Buttons whose group was set by code (they may sit anywhere in the hierarchy).</summary>
+        /// <summary>
+        /// Buttons whose group was set by code (they may sit anywhere in the hierarchy).
+        /// </summary>
         [NonSerialized] internal readonly List<ToggleButton> members = new List<ToggleButton>();
         private Transform sortRoot;
         private int index;
@@ -84,7 +88,9 @@ namespace Galnefen
             LoseFocusAll();
         }
 
-        /// <summary>Takes focus and selects the toggle given, else the remembered one.</summary>
+        /// <summary>
+        /// Takes focus and selects the toggle given, else the remembered one.
+        /// </summary>
         public void Focus(ToggleButton toggle = null)
         {
             if (GetFocusedGroup() != null && focused != this)
@@ -126,7 +132,10 @@ namespace Galnefen
             Toggles();
         }
 
-        /// <summary>Collects the group's active buttons under root (default: this object) in hierarchy order.</summary>
+        /// <summary>
+        /// Collects the group's active buttons under root (default: this object) in hierarchy
+        /// order.
+        /// </summary>
         public List<ToggleButton> BuildSortedToggleList(RectTransform root = null)
         {
             sortRoot = root;

@@ -3,7 +3,9 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    /// <summary>A text label.</summary>
+    /// <summary>
+    /// A text label.
+    /// </summary>
     public class TMP_Text : Graphic
     {
         public string text { get; set; }

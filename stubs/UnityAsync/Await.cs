@@ -4,13 +4,19 @@ using UnityEngine;
 
 namespace UnityAsync
 {
-    /// <summary>Awaitable waits on the frame loop.</summary>
+    /// <summary>
+    /// Awaitable waits on the frame loop.
+    /// </summary>
     public static class Await
     {
-        /// <summary>Completes in the next frame's update.</summary>
+        /// <summary>
+        /// Completes in the next frame's update.
+        /// </summary>
         public static Task NextUpdate() => PlayerLoop.NextFrame();
 
-        /// <summary>Completes once Time.time has advanced by duration.</summary>
+        /// <summary>
+        /// Completes once Time.time has advanced by duration.
+        /// </summary>
         public static Task Seconds(float duration) => PlayerLoop.WaitSeconds(duration);
     }
 }

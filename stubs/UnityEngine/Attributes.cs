@@ -3,13 +3,17 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>Serializes a non-public field (the content loader and scene helper set it).</summary>
+    /// <summary>
+    /// Serializes a non-public field (the content loader and scene helper set it).
+    /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
     {
     }
 
-    /// <summary>An inspector heading.</summary>
+    /// <summary>
+    /// An inspector heading.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
@@ -18,7 +22,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>AddComponent adds the required component first when it is missing.</summary>
+    /// <summary>
+    /// AddComponent adds the required component first when it is missing.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
@@ -30,13 +36,17 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Editor selection hint.</summary>
+    /// <summary>
+    /// Editor selection hint.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
     public class SelectionBaseAttribute : Attribute
     {
     }
 
-    /// <summary>Runs the script in edit mode too (no edit mode here).</summary>
+    /// <summary>
+    /// Runs the script in edit mode too (no edit mode here).
+    /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteAlways : Attribute
     {

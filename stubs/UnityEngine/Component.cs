@@ -4,7 +4,9 @@ using System.Collections;
 
 namespace UnityEngine
 {
-    /// <summary>A part of a GameObject.</summary>
+    /// <summary>
+    /// A part of a GameObject.
+    /// </summary>
     public class Component : Object
     {
         [NonSerialized] internal GameObject m_GameObject;
@@ -23,7 +25,9 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
 
-    /// <summary>A component that can be enabled and disabled.</summary>
+    /// <summary>
+    /// A component that can be enabled and disabled.
+    /// </summary>
     public class Behaviour : Component
     {
         private bool m_Enabled = true;
@@ -45,10 +49,15 @@ namespace UnityEngine
         public bool isActiveAndEnabled => m_Enabled && !destroyed && gameObject != null && gameObject.activeInHierarchy;
     }
 
-    /// <summary>Base of scripts; Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy are found by reflection.</summary>
+    /// <summary>
+    /// Base of scripts; Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy are found
+    /// by reflection.
+    /// </summary>
     public class MonoBehaviour : Behaviour
     {
-        /// <summary>Runs the routine to its first yield now, then one step a frame.</summary>
+        /// <summary>
+        /// Runs the routine to its first yield now, then one step a frame.
+        /// </summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)
@@ -65,7 +74,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A running coroutine: each yield waits one frame.</summary>
+    /// <summary>
+    /// A running coroutine: each yield waits one frame.
+    /// </summary>
     public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
@@ -79,7 +90,9 @@ namespace UnityEngine
             this.routine = routine;
         }
 
-        /// <summary>Runs to the next yield; false once finished.</summary>
+        /// <summary>
+        /// Runs to the next yield; false once finished.
+        /// </summary>
         internal bool Step()
         {
             try

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>Stores animation parameters by hash; plays nothing. A set trigger is stored as true.</summary>
+    /// <summary>
+    /// Stores animation parameters by hash; plays nothing. A set trigger is stored as true.
+    /// </summary>
     public class Animator : Behaviour
     {
         private readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
@@ -21,19 +23,25 @@ namespace UnityEngine
         public int GetInteger(int id) => parameters.TryGetValue(id, out var v) && v is int i ? i : 0;
     }
 
-    /// <summary>A UI canvas; only its sorting is stored.</summary>
+    /// <summary>
+    /// A UI canvas; only its sorting is stored.
+    /// </summary>
     public class Canvas : Behaviour
     {
         public int sortingOrder { get; set; }
     }
 
-    /// <summary>Group alpha of a UI subtree.</summary>
+    /// <summary>
+    /// Group alpha of a UI subtree.
+    /// </summary>
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
     }
 
-    /// <summary>A particle effect; Play shows nothing.</summary>
+    /// <summary>
+    /// A particle effect; Play shows nothing.
+    /// </summary>
     public class ParticleSystem : Component
     {
         public void Play()

@@ -3,7 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>Console logging.</summary>
+    /// <summary>
+    /// Console logging.
+    /// </summary>
     public static class Debug
     {
         public static void Log(object message) => Console.Out.WriteLine(message);

@@ -9,7 +9,9 @@ using Galnefen.Attributes;
 
 namespace UnityEngine
 {
-    /// <summary>The engine's object registry and lifecycle rules.</summary>
+    /// <summary>
+    /// The engine's object registry and lifecycle rules.
+    /// </summary>
     internal static class Engine
     {
         internal static readonly List<GameObject> all = new List<GameObject>();
@@ -20,7 +22,9 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         private static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
 
-        /// <summary>Calls the most-derived parameterless method of that name (any access), if any.</summary>
+        /// <summary>
+        /// Calls the most-derived parameterless method of that name (any access), if any.
+        /// </summary>
         internal static void Send(Object target, string message)
         {
             var type = target.GetType();
@@ -46,7 +50,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Brings every component of the tree in line with its active state.</summary>
+        /// <summary>
+        /// Brings every component of the tree in line with its active state.
+        /// </summary>
         internal static void Sync(GameObject go)
         {
             if (go.destroyed)
@@ -83,7 +89,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Fills each empty [Cached] field from the same object (or its children).</summary>
+        /// <summary>
+        /// Fills each empty [Cached] field from the same object (or its children).
+        /// </summary>
         private static void FillCached(Component c)
         {
             for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
@@ -122,7 +130,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Copies a GameObject tree (or a ScriptableObject); references into the tree point at the copies.</summary>
+        /// <summary>
+        /// Copies a GameObject tree (or a ScriptableObject); references into the tree point at the
+        /// copies.
+        /// </summary>
         internal static Object Clone(Object original, Transform parent)
         {
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -173,7 +184,10 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>Copies every instance field except [NonSerialized] ones (those keep the fresh object's value).</summary>
+        /// <summary>
+        /// Copies every instance field except [NonSerialized] ones (those keep the fresh object's
+        /// value).
+        /// </summary>
         private static void CopyFields(object source, object target, Dictionary<object, object> map)
         {
             var type = source.GetType();
@@ -313,7 +327,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Components of the active scene objects, in creation order.</summary>
+        /// <summary>
+        /// Components of the active scene objects, in creation order.
+        /// </summary>
         internal static IEnumerable<Component> SceneComponents()
         {
             return all.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToArray());

@@ -5,7 +5,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    /// <summary>A scene object holding components and a (Rect)Transform.</summary>
+    /// <summary>
+    /// A scene object holding components and a (Rect)Transform.
+    /// </summary>
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
@@ -41,7 +43,9 @@ namespace UnityEngine
             Engine.Sync(this);
         }
 
-        /// <summary>Stub-only: the scene's root objects, in creation order.</summary>
+        /// <summary>
+        /// Stub-only: the scene's root objects, in creation order.
+        /// </summary>
         public static GameObject[] GetRoots() => Engine.all.Where(g => g.transform.parent == null && !g.template).ToArray();
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
@@ -76,7 +80,10 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        /// <summary>Adds the component (and any [RequireComponent] it lacks); Awake/OnEnable run at once on an active object.</summary>
+        /// <summary>
+        /// Adds the component (and any [RequireComponent] it lacks); Awake/OnEnable run at once on
+        /// an active object.
+        /// </summary>
         public Component AddComponent(Type type)
         {
             if (typeof(Transform).IsAssignableFrom(type))

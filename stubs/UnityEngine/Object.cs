@@ -5,7 +5,9 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    /// <summary>Base of every engine object; a destroyed object compares equal to null, as in Unity.</summary>
+    /// <summary>
+    /// Base of every engine object; a destroyed object compares equal to null, as in Unity.
+    /// </summary>
     public class Object
     {
         private string m_Name;
@@ -41,7 +43,9 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 
-        /// <summary>Copies the object (a GameObject or component: its whole GameObject tree) under parent.</summary>
+        /// <summary>
+        /// Copies the object (a GameObject or component: its whole GameObject tree) under parent.
+        /// </summary>
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace = false) where T : Object
         {
             if (original == null)
@@ -51,7 +55,9 @@ namespace UnityEngine
             return (T)Engine.Clone(original, parent);
         }
 
-        /// <summary>Destroys the object at the end of the frame (OnDisable, then OnDestroy).</summary>
+        /// <summary>
+        /// Destroys the object at the end of the frame (OnDisable, then OnDestroy).
+        /// </summary>
         public static void Destroy(Object obj) => Engine.Destroy(obj);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
@@ -59,7 +65,9 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.SceneComponents().OfType<T>().ToArray();
     }
 
-    /// <summary>Base of data assets.</summary>
+    /// <summary>
+    /// Base of data assets.
+    /// </summary>
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
@@ -73,10 +81,14 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A blank, named image placeholder.</summary>
+    /// <summary>
+    /// A blank, named image placeholder.
+    /// </summary>
     public class Sprite : Object
     {
-        /// <summary>Stub-only: a blank sprite with that name.</summary>
+        /// <summary>
+        /// Stub-only: a blank sprite with that name.
+        /// </summary>
         public Sprite(string name)
         {
             this.name = name;

@@ -8,10 +8,15 @@ using UnityEngine.AddressableAssets;
 
 namespace UnityEngine
 {
-    /// <summary>Stub-only: runs frames (Start, Update, frame awaits, coroutines, LateUpdate, seconds awaits, destroys).</summary>
+    /// <summary>
+    /// Stub-only: runs frames (Start, Update, frame awaits, coroutines, LateUpdate, seconds awaits,
+    /// destroys).
+    /// </summary>
     public static class PlayerLoop
     {
-        /// <summary>Runs posted callbacks (await continuations) on the loop's thread, inside Tick.</summary>
+        /// <summary>
+        /// Runs posted callbacks (await continuations) on the loop's thread, inside Tick.
+        /// </summary>
         private sealed class LoopContext : SynchronizationContext
         {
             internal readonly Queue<(SendOrPostCallback, object)> queue = new Queue<(SendOrPostCallback, object)>();
@@ -31,10 +36,14 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static int tick;
 
-        /// <summary>Raised at the end of every frame.</summary>
+        /// <summary>
+        /// Raised at the end of every frame.
+        /// </summary>
         public static event Action frameEnded;
 
-        /// <summary>Runs one frame.</summary>
+        /// <summary>
+        /// Runs one frame.
+        /// </summary>
         public static void Tick()
         {
             EnsureContext();
@@ -92,7 +101,10 @@ namespace UnityEngine
             frameEnded?.Invoke();
         }
 
-        /// <summary>Ticks until nothing has waited on frames or seconds for 2 frames running (or maxFrames); returns frames run.</summary>
+        /// <summary>
+        /// Ticks until nothing has waited on frames or seconds for 2 frames running (or maxFrames);
+        /// returns frames run.
+        /// </summary>
         public static int RunUntilIdle(int maxFrames = 3000)
         {
             int frames = 0, idle = 0;
@@ -110,7 +122,9 @@ namespace UnityEngine
             return frames;
         }
 
-        /// <summary>Destroys every object and clears queues, registries, loaded content and time.</summary>
+        /// <summary>
+        /// Destroys every object and clears queues, registries, loaded content and time.
+        /// </summary>
         public static void Reset()
         {
             EnsureContext();
@@ -190,7 +204,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Frame time: a fixed 1/60 s step.</summary>
+    /// <summary>
+    /// Frame time: a fixed 1/60 s step.
+    /// </summary>
     public static class Time
     {
         public static float deltaTime => 1f / 60f;

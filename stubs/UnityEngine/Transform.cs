@@ -5,7 +5,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>A node of the object tree; `foreach (Transform child in transform)` lists the children.</summary>
+    /// <summary>
+    /// A node of the object tree; `foreach (Transform child in transform)` lists the children.
+    /// </summary>
     public class Transform : Component, IEnumerable
     {
         [NonSerialized] internal Transform m_Parent;
@@ -46,7 +48,9 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 
-    /// <summary>The transform of a UI object (every GameObject here has one).</summary>
+    /// <summary>
+    /// The transform of a UI object (every GameObject here has one).
+    /// </summary>
     public sealed class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get; set; }

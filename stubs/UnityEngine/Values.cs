@@ -3,7 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>A 2D vector.</summary>
+    /// <summary>
+    /// A 2D vector.
+    /// </summary>
     [Serializable]
     public struct Vector2
     {
@@ -20,7 +22,9 @@ namespace UnityEngine
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     }
 
-    /// <summary>A 3D vector.</summary>
+    /// <summary>
+    /// A 3D vector.
+    /// </summary>
     [Serializable]
     public struct Vector3
     {
@@ -38,7 +42,9 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     }
 
-    /// <summary>A rectangle.</summary>
+    /// <summary>
+    /// A rectangle.
+    /// </summary>
     [Serializable]
     public struct Rect
     {
@@ -69,7 +75,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>An RGBA colour.</summary>
+    /// <summary>
+    /// An RGBA colour.
+    /// </summary>
     [Serializable]
     public struct Color
     {
@@ -86,7 +94,9 @@ namespace UnityEngine
         public static Color white => new Color(1, 1, 1);
     }
 
-    /// <summary>Float math helpers.</summary>
+    /// <summary>
+    /// Float math helpers.
+    /// </summary>
     public static class Mathf
     {
         public static float Sign(float f) => f >= 0 ? 1f : -1f;

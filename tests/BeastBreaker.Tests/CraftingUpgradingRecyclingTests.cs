@@ -17,7 +17,10 @@ namespace BeastBreaker.Tests
 
         static SparkData Spark(string name) => HomeBaseScene.Assets<SparkData>().First(s => s.name == name);
 
-        /// <summary>Enters the home base, goes to the room and opens its menu, closing the dialogue on the way.</summary>
+        /// <summary>
+        /// Enters the home base, goes to the room and opens its menu, closing the dialogue on the
+        /// way.
+        /// </summary>
         static HomeBaseScene Open(string room, string menuButton)
         {
             HomeBaseScene scene = Scene.Enter();

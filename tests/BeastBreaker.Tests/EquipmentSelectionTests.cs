@@ -25,14 +25,19 @@ namespace BeastBreaker.Tests
             Scene.PressThrough(scene);
         }
 
-        /// <summary>The text shown by the object whose path ends with path, or null when it is not on screen.</summary>
+        /// <summary>
+        /// The text shown by the object whose path ends with path, or null when it is not on
+        /// screen.
+        /// </summary>
         static string Text(string path)
         {
             string line = HomeBaseScene.Screen().Split('\n').Select(l => "/" + l.Replace("[button] ", "")).FirstOrDefault(l => l.Contains("/" + path + ": "));
             return line?.Substring(line.IndexOf("/" + path + ": ") + path.Length + 3);
         }
 
-        /// <summary>The path of the list row that shows name.</summary>
+        /// <summary>
+        /// The path of the list row that shows name.
+        /// </summary>
         static string Row(string name)
         {
             string line = HomeBaseScene.Screen().Split('\n').First(l => l.Contains("equipmentList/") && l.EndsWith("/nameLabel: " + name));

@@ -11,7 +11,10 @@ using Xunit;
 
 namespace BeastBreaker.Tests
 {
-    /// <summary>The expedition board, the pre-departure screen, departure, companion selection and the pause menu.</summary>
+    /// <summary>
+    /// The expedition board, the pre-departure screen, departure, companion selection and the pause
+    /// menu.
+    /// </summary>
     public class ExpeditionTests
     {
         const string Panel = "expeditionPanelPoolItem";

@@ -4,7 +4,10 @@ using UnityEngine;
 
 namespace BeastBreaker.Tests
 {
-    /// <summary>The host's scene, entered as a player would: every conversation and unlock screen pressed through.</summary>
+    /// <summary>
+    /// The host's scene, entered as a player would: every conversation and unlock screen pressed
+    /// through.
+    /// </summary>
     static class Scene
     {
         public static HomeBaseScene Enter()
@@ -14,7 +17,9 @@ namespace BeastBreaker.Tests
             return scene;
         }
 
-        /// <summary>Presses on through dialogue lines and unlock screens until none shows.</summary>
+        /// <summary>
+        /// Presses on through dialogue lines and unlock screens until none shows.
+        /// </summary>
         public static void PressThrough(HomeBaseScene scene)
         {
             for (int i = 0; i < 100 && (Shows("nextButton") || Shows("closeButton")); i++)

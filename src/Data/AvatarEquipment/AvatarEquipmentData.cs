@@ -74,7 +74,9 @@ namespace BeastBreaker.Data.AvatarEquipment
                 : equipment is ArmorSetData armor && armorSets.Contains(armor);
         }
 
-        /// <summary>A weapon added as new stays new (worth a renown bonus) until taken out.</summary>
+        /// <summary>
+        /// A weapon added as new stays new (worth a renown bonus) until taken out.
+        /// </summary>
         public void AddToInventory(Equipment equipment, bool isNew = true)
         {
             if (OwnsEquipment(equipment))
@@ -113,7 +115,10 @@ namespace BeastBreaker.Data.AvatarEquipment
             return ability != null && weapon != null && weapon.GetUpgradedAbility() == ability && IsEquipmentUpgraded(weapon);
         }
 
-        /// <summary>A copy, ordered by first slot then side position, so callers may unequip while enumerating.</summary>
+        /// <summary>
+        /// A copy, ordered by first slot then side position, so callers may unequip while
+        /// enumerating.
+        /// </summary>
         public List<Weapon> GetEquippedWeapons(WeaponType weaponType)
         {
             return equippedWeapons.Where(e => e.weapon.weaponType == weaponType)
@@ -145,13 +150,17 @@ namespace BeastBreaker.Data.AvatarEquipment
             return equipment is Weapon weapon ? IsWeaponEquipped(weapon) : equipment != null && equipment == equippedArmorSet;
         }
 
-        /// <summary>Valid when at least one weapon of the selected type is equipped.</summary>
+        /// <summary>
+        /// Valid when at least one weapon of the selected type is equipped.
+        /// </summary>
         public bool IsCurrentWeaponValid()
         {
             return GetEquippedWeapons(selectedWeapon).Count > 0;
         }
 
-        /// <summary>Equips at side position slotIndex; the caller has already removed what conflicts.</summary>
+        /// <summary>
+        /// Equips at side position slotIndex; the caller has already removed what conflicts.
+        /// </summary>
         public void EquipWeapon(Weapon weapon, int slotIndex)
         {
             UnequipWeapon(weapon);

@@ -1,6 +1,8 @@
 namespace BeastBreaker.Data.Equipment
 {
-    /// <summary>A bow component: one small piece of the bow or its arrows.</summary>
+    /// <summary>
+    /// A bow component: one small piece of the bow or its arrows.
+    /// </summary>
     public class BowComponent : BowWeapon
     {
         public BowComponentType compType;

@@ -1,6 +1,8 @@
 namespace BeastBreaker.Data.Equipment
 {
-    /// <summary>A whole bow kit: one piece filling every slot.</summary>
+    /// <summary>
+    /// A whole bow kit: one piece filling every slot.
+    /// </summary>
     public class BowKit : BowWeapon
     {
     }

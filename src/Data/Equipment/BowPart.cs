@@ -1,6 +1,8 @@
 namespace BeastBreaker.Data.Equipment
 {
-    /// <summary>A bow part (the bow or the quiver).</summary>
+    /// <summary>
+    /// A bow part (the bow or the quiver).
+    /// </summary>
     public class BowPart : BowWeapon
     {
         public BowPartType partType;

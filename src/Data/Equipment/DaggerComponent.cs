@@ -1,6 +1,8 @@
 namespace BeastBreaker.Data.Equipment
 {
-    /// <summary>A throwing knives component: one small piece of the knives.</summary>
+    /// <summary>
+    /// A throwing knives component: one small piece of the knives.
+    /// </summary>
     public class DaggerComponent : DaggerWeapon
     {
         public DaggerComponentType compType;

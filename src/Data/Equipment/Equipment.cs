@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace BeastBreaker.Data.Equipment
 {
-    /// <summary>Base of every weapon and armor set asset; referred to by its asset name.</summary>
+    /// <summary>
+    /// Base of every weapon and armor set asset; referred to by its asset name.
+    /// </summary>
     public abstract class Equipment : ScriptableObject
     {
         public string displayName;

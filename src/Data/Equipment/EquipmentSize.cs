@@ -1,6 +1,8 @@
 namespace BeastBreaker.Data.Equipment
 {
-    /// <summary>The size a piece of equipment is drawn at in lists.</summary>
+    /// <summary>
+    /// The size a piece of equipment is drawn at in lists.
+    /// </summary>
     public enum EquipmentSize
     {
         Small,

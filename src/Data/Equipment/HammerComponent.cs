@@ -1,6 +1,8 @@
 namespace BeastBreaker.Data.Equipment
 {
-    /// <summary>A hammer component: one small piece of the hammer.</summary>
+    /// <summary>
+    /// A hammer component: one small piece of the hammer.
+    /// </summary>
     public class HammerComponent : HammerWeapon
     {
         public HammerComponentType compType;

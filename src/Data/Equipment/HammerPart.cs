@@ -1,6 +1,8 @@
 namespace BeastBreaker.Data.Equipment
 {
-    /// <summary>A hammer part (the head or the handle).</summary>
+    /// <summary>
+    /// A hammer part (the head or the handle).
+    /// </summary>
     public class HammerPart : HammerWeapon
     {
         public HammerPartType partType;

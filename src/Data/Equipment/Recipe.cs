@@ -4,7 +4,9 @@ using System.Linq;
 
 namespace BeastBreaker.Data.Equipment
 {
-    /// <summary>What a piece of equipment costs to craft or upgrade: one spark per entry.</summary>
+    /// <summary>
+    /// What a piece of equipment costs to craft or upgrade: one spark per entry.
+    /// </summary>
     [Serializable]
     public class Recipe
     {

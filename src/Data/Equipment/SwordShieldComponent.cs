@@ -1,6 +1,8 @@
 namespace BeastBreaker.Data.Equipment
 {
-    /// <summary>A sword and shield component: one small piece of either.</summary>
+    /// <summary>
+    /// A sword and shield component: one small piece of either.
+    /// </summary>
     public class SwordShieldComponent : SwordWeapon
     {
         public SwordShieldComponentType compType;

@@ -6,7 +6,9 @@ using UnityEngine.AddressableAssets;
 
 namespace BeastBreaker.Data.Equipment
 {
-    /// <summary>An asset with the name, icon and slot icons of each weapon type, and the armor icon.</summary>
+    /// <summary>
+    /// An asset with the name, icon and slot icons of each weapon type, and the armor icon.
+    /// </summary>
     public class WeaponSlotLookup : ScriptableObject
     {
         [Serializable]

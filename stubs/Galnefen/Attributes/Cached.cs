@@ -3,7 +3,9 @@ using System;
 
 namespace Galnefen.Attributes
 {
-    /// <summary>Where a [Cached] field is looked up: the same object (then its children) or its children.</summary>
+    /// <summary>
+    /// Where a [Cached] field is looked up: the same object (then its children) or its children.
+    /// </summary>
     public enum CacheMode
     {
         OnAwake,
@@ -12,7 +14,10 @@ namespace Galnefen.Attributes
         GetComponentInChildren
     }
 
-    /// <summary>Fills the field at Awake (arrays: every match in the children; GameObject fields: the object itself).</summary>
+    /// <summary>
+    /// Fills the field at Awake (arrays: every match in the children; GameObject fields: the object
+    /// itself).
+    /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
     public class CachedAttribute : Attribute
     {

@@ -7,7 +7,9 @@ using UnityEngine;
 
 namespace Galnefen.Localization
 {
-    /// <summary>A text label showing string.Format(localizedString, arguments).</summary>
+    /// <summary>
+    /// A text label showing string.Format(localizedString, arguments).
+    /// </summary>
     public class TextView : MonoBehaviour
     {
         private string format = "";

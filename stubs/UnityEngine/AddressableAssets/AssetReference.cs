@@ -3,7 +3,9 @@ using System;
 
 namespace UnityEngine.AddressableAssets
 {
-    /// <summary>A reference to an addressable asset by key (the asset's name or a registered prefab key).</summary>
+    /// <summary>
+    /// A reference to an addressable asset by key (the asset's name or a registered prefab key).
+    /// </summary>
     [Serializable]
     public class AssetReference
     {
@@ -17,7 +19,9 @@ namespace UnityEngine.AddressableAssets
         public object RuntimeKey => m_AssetGUID;
     }
 
-    /// <summary>A reference to an asset of type TObject.</summary>
+    /// <summary>
+    /// A reference to an asset of type TObject.
+    /// </summary>
     [Serializable]
     public class AssetReferenceT<TObject> : AssetReference where TObject : Object
     {
@@ -26,7 +30,9 @@ namespace UnityEngine.AddressableAssets
         }
     }
 
-    /// <summary>A reference to a prefab.</summary>
+    /// <summary>
+    /// A reference to a prefab.
+    /// </summary>
     [Serializable]
     public class AssetReferenceGameObject : AssetReferenceT<GameObject>
     {
@@ -35,7 +41,9 @@ namespace UnityEngine.AddressableAssets
         }
     }
 
-    /// <summary>A reference to a sprite.</summary>
+    /// <summary>
+    /// A reference to a sprite.
+    /// </summary>
     [Serializable]
     public class AssetReferenceSprite : AssetReferenceT<Sprite>
     {

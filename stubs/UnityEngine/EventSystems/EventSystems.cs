@@ -16,7 +16,9 @@ namespace UnityEngine.EventSystems
         void OnPointerExit(PointerEventData eventData);
     }
 
-    /// <summary>Pointer event data (no members are read).</summary>
+    /// <summary>
+    /// Pointer event data (no members are read).
+    /// </summary>
     public class PointerEventData
     {
     }

@@ -7,7 +7,9 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>A parameterless event with runtime listeners.</summary>
+    /// <summary>
+    /// A parameterless event with runtime listeners.
+    /// </summary>
     public class UnityEvent
     {
         private readonly List<UnityAction> calls = new List<UnityAction>();
@@ -23,7 +25,9 @@ namespace UnityEngine.Events
         }
     }
 
-    /// <summary>A one-argument event with runtime listeners.</summary>
+    /// <summary>
+    /// A one-argument event with runtime listeners.
+    /// </summary>
     public class UnityEvent<T0>
     {
         private readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();

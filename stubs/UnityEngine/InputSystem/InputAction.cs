@@ -3,7 +3,9 @@ using System;
 
 namespace UnityEngine.InputSystem
 {
-    /// <summary>An input action; pressed only while enabled.</summary>
+    /// <summary>
+    /// An input action; pressed only while enabled.
+    /// </summary>
     [Serializable]
     public class InputAction
     {
@@ -15,7 +17,9 @@ namespace UnityEngine.InputSystem
 
         public bool WasPressedThisFrame() => enabled && pressedFrame == Time.frameCount + 1;
 
-        /// <summary>Stub-only: pressed during the next frame (from between frames).</summary>
+        /// <summary>
+        /// Stub-only: pressed during the next frame (from between frames).
+        /// </summary>
         public void Press() => pressedFrame = Time.frameCount + 1;
     }
 }

@@ -3,7 +3,9 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.ResourceManagement.AsyncOperations
 {
-    /// <summary>The handle of a load; loads complete at once here.</summary>
+    /// <summary>
+    /// The handle of a load; loads complete at once here.
+    /// </summary>
     public struct AsyncOperationHandle<TObject>
     {
         internal AsyncOperationHandle(TObject result)

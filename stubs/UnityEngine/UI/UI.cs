@@ -3,13 +3,17 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    /// <summary>Base of drawn UI elements.</summary>
+    /// <summary>
+    /// Base of drawn UI elements.
+    /// </summary>
     public class Graphic : MonoBehaviour
     {
         public Color color { get; set; } = Color.white;
     }
 
-    /// <summary>A sprite image.</summary>
+    /// <summary>
+    /// A sprite image.
+    /// </summary>
     public class Image : Graphic
     {
         public Sprite sprite { get; set; }
@@ -17,25 +21,33 @@ namespace UnityEngine.UI
         public float fillAmount { get; set; } = 1f;
     }
 
-    /// <summary>A texture image with a UV rectangle.</summary>
+    /// <summary>
+    /// A texture image with a UV rectangle.
+    /// </summary>
     public class RawImage : Graphic
     {
         public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
     }
 
-    /// <summary>Base of pressable UI elements.</summary>
+    /// <summary>
+    /// Base of pressable UI elements.
+    /// </summary>
     public class Selectable : MonoBehaviour
     {
         public bool interactable { get; set; } = true;
     }
 
-    /// <summary>A push button; onClick.Invoke() presses it.</summary>
+    /// <summary>
+    /// A push button; onClick.Invoke() presses it.
+    /// </summary>
     public class Button : Selectable
     {
         public UnityEvent onClick { get; } = new UnityEvent();
     }
 
-    /// <summary>An on/off toggle; setting isOn to a new value raises onValueChanged.</summary>
+    /// <summary>
+    /// An on/off toggle; setting isOn to a new value raises onValueChanged.
+    /// </summary>
     public class Toggle : Selectable
     {
         private bool m_IsOn;
@@ -56,7 +68,9 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>A scroll view; only positions are stored.</summary>
+    /// <summary>
+    /// A scroll view; only positions are stored.
+    /// </summary>
     public class ScrollRect : MonoBehaviour
     {
         public float verticalNormalizedPosition { get; set; } = 1f;
@@ -64,13 +78,17 @@ namespace UnityEngine.UI
         public Scrollbar verticalScrollbar { get; set; }
     }
 
-    /// <summary>A scrollbar; only its value is stored.</summary>
+    /// <summary>
+    /// A scrollbar; only its value is stored.
+    /// </summary>
     public class Scrollbar : Selectable
     {
         public float value { get; set; }
     }
 
-    /// <summary>A horizontal layout; nothing is laid out.</summary>
+    /// <summary>
+    /// A horizontal layout; nothing is laid out.
+    /// </summary>
     public class HorizontalLayoutGroup : MonoBehaviour
     {
         public bool reverseArrangement { get; set; }
