@@ -97,7 +97,6 @@ namespace BeastBreaker
                 await BBToolbox.I.sceneTransitioner.MarkSceneAsSetUp(true);
 
                 await GlobalGameData.I.dialogueManager.Trigger(DialogueScriptTrigger.HomebaseEnter);
-                await GlobalGameData.I.dialogueManager.Trigger(DialogueScriptTrigger.HomebaseEnter);
             }
 
             // Cleared only after dialogues, which may still read the selected expedition.

@@ -181,8 +181,8 @@ namespace BeastBreaker.UI {
 			var sprite = spriteObject.GetComponent<CharacterSpriteCollection>();
 			sprite.assetGroup = BBAssetGroup.Living;
 
-			// After each await, a superseded request destroys its own instance and stops, so only
-			// the latest request shows a sprite.
+			// After each await, a request superseded by another index destroys its own instance and
+			// stops; requests for the same index both finish.
 			if (this.currentIndex != index) {
 				Destroy(sprite.gameObject);
 				return;
@@ -218,6 +218,11 @@ namespace BeastBreaker.UI {
 				this.equipButton.interactable = false;
 			}
 
+			// An earlier request for the same index may have finished first; its sprite goes, so
+			// previews never stack.
+			if (this.currentSprite != null) {
+				Destroy(this.currentSprite.gameObject);
+			}
 			this.currentSprite = sprite;
 		}
 

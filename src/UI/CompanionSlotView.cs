@@ -34,9 +34,10 @@ namespace BeastBreaker.UI {
 			var color = companion == null ? this.emptyColor : companion.isUpgraded ? this.upgradedColor : this.standardColor;
 			this.background.color = color;
 
+			// The click handler is cleared first, so a stale companion cannot be chosen while the
+			// slot is empty or its new sprite loads.
+			this.button.onConfirm = null;
 			if (companion == null) {
-				// Empty slots clear the click handler so a stale companion cannot be chosen.
-				this.button.onConfirm = null;
 				return;
 			}
 			
@@ -46,6 +47,11 @@ namespace BeastBreaker.UI {
 
 			var spriteObject = Instantiate(spriteCollectionPrefab, this.characterParent, false);
 
+			// A call made during the load may have shown its sprite first; it goes, so sprites
+			// never stack.
+			if (this.currentSprite != null) {
+				Destroy(this.currentSprite.gameObject);
+			}
 			this.currentSprite = spriteObject.GetComponent<CharacterSpriteCollection>();
 			this.currentSprite.assetGroup = BBAssetGroup.Living;
 			// The expression is set instantly so a respawned slot does not animate into the pose.

@@ -59,7 +59,9 @@ namespace BeastBreaker.UI
 			view.Initialize(expedition, sparks, mapPin);
 			expeditionPanels.Add(view);
 
-			// Panels come from a pool and this handler is added on every spawn.
+			// Panels come from a pool, so the handler a respawned panel still holds is removed
+			// before it is added.
+			view.onChooseExpedition -= OnChooseExpedition;
 			view.onChooseExpedition += OnChooseExpedition;
 		}
 

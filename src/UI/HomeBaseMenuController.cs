@@ -266,8 +266,8 @@ namespace BeastBreaker.UI
             isPausing = true;
 
             List<Task> animTasks = new List<Task>();
-            // Every menu is hidden before the pause menu appears, and only one returns, and only
-            // on Quit.
+            // Every menu is hidden before the pause menu appears; the rooms menu returns once the
+            // pause ends, whether the player resumes or quits.
             foreach (MenuView menu in allMenus)
             {
                 animTasks.Add(menu.Hide());
@@ -276,10 +276,8 @@ namespace BeastBreaker.UI
             Galnefen.PauseMenuController pauseMenuController = await BBToolbox.I.GetPauseMenu();
             pauseMenuController.warnOnQuit = false;
             pauseMenuController.GetComponent<BBPauseMenuController>().ToggleAbandonButton(false);
-            if ((await pauseMenuController.ResolvePause(true)).type == Galnefen.UnpauseType.Quit)
-            {
-                NavigateToHomeBaseMenu();
-            }
+            await pauseMenuController.ResolvePause(true);
+            NavigateToHomeBaseMenu();
 
             isPausing = false;
         }

@@ -25,6 +25,8 @@ namespace BeastBreaker.Tests
             Assert.Equal(new[] { "DevilsLight", "Earth" }, expeditions.Where(e => !e.hasQuest).Select(e => e.biome.name).OrderBy(n => n));
             Assert.Contains(expeditions, e => e.hasQuest);
             Assert.Contains("\"renownLevel\"", File.ReadAllText(SaveSystem.I.savePath));
+            // One entry plays one round of enter dialogue; the next step waits for the next entry.
+            Assert.True(GlobalGameData.I.dialogueManager.HasPendingDialogues(Dialogue.DialogueScriptTrigger.HomebaseEnter));
         }
     }
 }

@@ -176,24 +176,31 @@ namespace BeastBreaker.Tests
             var panel = Panel<UI.ArmorSelection.InventoryListView>(scene);
             ArmorSetData clicked = null;
             panel.onArmorSetClicked += armor => clicked = armor;
+            // The rows sit under the panel's button group, as the scene holds them.
+            var group = panel.gameObject.GetComponentInChildren<Galnefen.ToggleButtonGroup>();
+            foreach (UI.PrefabPool pool in panel.GetComponentsInChildren<UI.PrefabPool>(true))
+            {
+                pool.transform.SetParent(group.transform, false);
+            }
             scene.Run("press panel/armorSetTabToggle");
-            Assert.Null(Text("panel/armorSetViewPool/armorSetViewPoolItem"));
+            Assert.Null(Text("equipmentGroup/armorSetViewPool/armorSetViewPoolItem"));
 
             panel.Refresh(equipment);
             scene.Run("screen");
-            Assert.Equal("Hearth Quilt", Text("panel/armorSetViewPool/armorSetViewPoolItem"));
-            Assert.Equal("Copper Plate", Text("panel/armorSetViewPool/armorSetViewPoolItem#2"));
-            scene.Run("hover panel/armorSetViewPool/armorSetViewPoolItem#2");
+            Assert.Equal("Hearth Quilt", Text("equipmentGroup/armorSetViewPool/armorSetViewPoolItem"));
+            Assert.Equal("Copper Plate", Text("equipmentGroup/armorSetViewPool/armorSetViewPoolItem#2"));
+            scene.Run("hover equipmentGroup/armorSetViewPool/armorSetViewPoolItem#2");
             Assert.Equal("Heavy, but it turns a claw.", Text("panel/tooltipView/descriptionText"));
-            scene.Run("unhover panel/armorSetViewPool/armorSetViewPoolItem#2");
+            scene.Run("unhover equipmentGroup/armorSetViewPool/armorSetViewPoolItem#2");
             Assert.Null(Text("panel/tooltipView/descriptionText"));
             scene.Run("press armorSetViewPoolItem#2/button");
             Assert.Equal("CopperPlate", clicked.name);
 
             scene.Run("press panel/snailCharmTabToggle");
-            Assert.Null(Text("panel/armorSetViewPool/armorSetViewPoolItem"));
-            Assert.Equal("Dewdrop Shell", Text("panel/snailCharmViewPool/snailCharmViewPoolItem#2"));
-            scene.Run("hover panel/snailCharmViewPool/snailCharmViewPoolItem");
+            Assert.True(group.anyOptionsAvailable);
+            Assert.Null(Text("equipmentGroup/armorSetViewPool/armorSetViewPoolItem"));
+            Assert.Equal("Dewdrop Shell", Text("equipmentGroup/snailCharmViewPool/snailCharmViewPoolItem#2"));
+            scene.Run("hover equipmentGroup/snailCharmViewPool/snailCharmViewPoolItem");
             Assert.Equal("Finds one more mote.", Text("panel/tooltipView/descriptionText"));
 
             var equipped = Panel<UI.ArmorSelection.EquippedArmorItemsView>(scene, "equipped");

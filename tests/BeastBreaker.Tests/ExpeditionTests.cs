@@ -66,6 +66,14 @@ namespace BeastBreaker.Tests
 
             scene.Run("press ExpeditionMenuView/backButton");
             Assert.True(Scene.Shows("hearthView/readMailButton"));
+
+            // Reopening respawns the pooled panels; a choice still reaches the board once.
+            scene.Run("press readMailButton");
+            Scene.PressThrough(scene);
+            int chosen = 0;
+            ((ExpeditionMenuView)scene.builder.shared[typeof(ExpeditionMenuView)]).onChooseExpedition += _ => chosen++;
+            scene.Run($"press {Panel}/button");
+            Assert.Equal(1, chosen);
         }
 
         [Fact]
@@ -208,7 +216,7 @@ namespace BeastBreaker.Tests
             Assert.Single(GameObject.GetRoots(), root => root.name == "PauseMenu" && root.activeSelf);
             scene.Run("press resumeButton");
             Assert.False(PauseMenuController.isActive);
-            Assert.False(Scene.Shows("view/menuButton"));
+            Assert.True(Scene.Shows("view/menuButton"));
 
             scene.Run("action UI/Menu");
             scene.Run("press quitButton");

@@ -114,8 +114,8 @@ namespace BeastBreaker.UI.ArmorSelection
             
             // Reset the focus for new toggle buttons
             ToggleButtonGroup.LoseFocusAll();
-            // The sorted list is built from the armor set pool's transform on both tabs.
-            equipmentGroup.BuildSortedToggleList(armorSetViewPool.transform as RectTransform);
+            // The sorted list is built from the current tab's pool, which holds the spawned rows.
+            equipmentGroup.BuildSortedToggleList((currentTab == ArmorInventoryTab.ArmorSets ? armorSetViewPool : snailCharmViewPool).transform as RectTransform);
             
             // Focus the first toggle button
             if (armorSetViews.Count > 0 || snailCharmViews.Count > 0)
