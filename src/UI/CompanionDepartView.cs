@@ -26,13 +26,16 @@ namespace BeastBreaker.UI {
 			this.gameObject.SetActive(true);
 
 			// If ShowCompanion is called again during this load, both loads finish and
-			// instantiate, and only the last one is tracked in currentSprite.
+			// instantiate; the sprite tracked by then is destroyed before this one is tracked.
 			var spriteCollectionPrefab =
 				await BBAssetManager.I.Load<GameObject>(companion.data.spritesPrefab, BBAssetGroup.Living,
 					"sprite prefab for companion \"" + companion.data.name + "\"");
 
 			var spriteObject = Instantiate(spriteCollectionPrefab, this.transform, false);
 
+			if (this.currentSprite != null) {
+				Destroy(this.currentSprite.gameObject);
+			}
 			this.currentSprite = spriteObject.GetComponent<CharacterSpriteCollection>();
 			this.currentSprite.assetGroup = BBAssetGroup.Living;
 			this.currentSprite.SetExpression(companion.data.departExpression);

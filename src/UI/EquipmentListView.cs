@@ -275,13 +275,13 @@ namespace BeastBreaker.UI
         {
             RecipeView recipeView = null;
             // Recipes with more sparks use smaller tiles: 1 spark is large, 3 are small; other
-            // counts are only logged.
+            // counts are logged and the recipe is left out.
             switch(recipe.sparks.Count)
             {
             case 1: recipeView = largeRecipePool.Spawn<RecipeView>(); break;
             case 2: recipeView = mediumRecipePool.Spawn<RecipeView>(); break;
             case 3: recipeView = smallRecipePool.Spawn<RecipeView>(); break;
-            default: Debug.LogError("Can't show recipe with spark count less than 1 or greater than 3! "+ recipe.equipment.GetDisplayName(false), this); break;
+            default: Debug.LogError("Can't show recipe with spark count less than 1 or greater than 3! "+ recipe.equipment.GetDisplayName(false), this); return;
             }
 
             recipeView.ShowRecipe(recipe, GlobalGameData.I.avatarData.sparkData);

@@ -65,6 +65,7 @@ namespace BeastBreaker.UI
                 }
                 else
                 {
+                    isLocked = false;
                     SetColor(defaultColor);
                 }
             }

@@ -44,11 +44,12 @@ namespace BeastBreaker.UI.Crafting
 
         public async void ShowUpgrade(Recipe recipe, AvatarSparkData sparkData)
         {
-            // Only a log is written here, and execution goes on. A null sparks list would then
-            // throw in the loop below.
+            // A recipe not yet fully loaded is logged and not shown, since its null sparks list
+            // would throw in the loop below.
             if (recipe.equipment == null || recipe.sparks == null)
             {
                 Debug.LogError("Trying to show recipe before it is fully loaded!", this);
+                return;
             }
 
             this.recipe = recipe;

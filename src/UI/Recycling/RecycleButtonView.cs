@@ -38,10 +38,10 @@ namespace BeastBreaker.UI.Recycling
             switch (type)
             {
                 case Type.Create:
-                    // Creating needs at least dustToCreate dust; with no spark selected the button
-                    // is off and shows "?".
+                    // Creating needs at least dustToCreate dust, which it spends; with no spark
+                    // selected the button is off and shows "?".
                     button.interactable = sparkData != null && dustCount >= sparkData.dustToCreate;
-                    valueText.text = sparkData != null ? $"+{sparkData.dustToCreate}" : "?";
+                    valueText.text = sparkData != null ? $"-{sparkData.dustToCreate}" : "?";
                     break;
                 
                 case Type.Destroy:
