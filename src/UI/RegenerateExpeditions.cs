@@ -19,9 +19,9 @@ namespace BeastBreaker.UI
 
 		public override void Execute()
 		{
-			Unlock();
+			Regenerate();
 		}
-		private async void Unlock()
+		private async void Regenerate()
 		{
 			Debug.Log("Regenerating...");
 			await GlobalGameData.I.avatarData.GenerateAvailableExpeditions(beastLevelTable);
