@@ -48,8 +48,8 @@ namespace BeastBreaker.UI
 			RectTransform rect = GetComponent<RectTransform>();
 			// Scale that fits the furthest pin plus padding; the smaller axis wins, e.g. 800x600
 			// over 400x400 gives 1.5.
-			var difference = new Vector2(rect.rect.width / maxPosition.x, rect.rect.height / maxPosition.y);
-			map.localScale = Vector3.one * Mathf.Min(difference.x, difference.y);
+			var scale = new Vector2(rect.rect.width / maxPosition.x, rect.rect.height / maxPosition.y);
+			map.localScale = Vector3.one * Mathf.Min(scale.x, scale.y);
 
 			// Rebuilt on each refresh, so the list must be filled after the map to find its pins.
 			pinDictionary = new Dictionary<ExpeditionData, MapPinView>();

@@ -67,8 +67,8 @@ namespace BeastBreaker.UI.Crafting
 
             // Every focused group is released before this overlay takes focus. The loop stops
             // after 32 passes so a group that keeps focus cannot hang the frame.
-            int x = 0;
-            while (ToggleButtonGroup.GetFocusedGroup() != null && x++ < 32)
+            int passes = 0;
+            while (ToggleButtonGroup.GetFocusedGroup() != null && passes++ < 32)
             {
                 ToggleButtonGroup.GetFocusedGroup().LoseFocus();
             }

@@ -60,20 +60,20 @@ namespace BeastBreaker.UI.WeaponSelection
 
         void OnEquipWeapon(Weapon weapon)
         {
-            var avatarData = GlobalGameData.I.avatarData.equipment;
+            var equipmentData = GlobalGameData.I.avatarData.equipment;
             // Any equipped weapon of the same type that conflicts with the new one is removed
             // first, which frees its slots.
-            foreach (var otherEquippedWeapon in avatarData.GetEquippedWeapons(weapon.weaponType))
+            foreach (var otherEquippedWeapon in equipmentData.GetEquippedWeapons(weapon.weaponType))
             {
                 if (weapon.ConflictsWith(otherEquippedWeapon))
                 {
-                    avatarData.UnequipWeapon(otherEquippedWeapon);
+                    equipmentData.UnequipWeapon(otherEquippedWeapon);
                 }
             }
 
             var slotIndex = 0;
 
-            var slots = avatarData.GetEquippedSlots(weapon.weaponType);
+            var slots = equipmentData.GetEquippedSlots(weapon.weaponType);
             switch (weapon.weaponType)
             {
                 case WeaponType.Bow:
@@ -91,8 +91,8 @@ namespace BeastBreaker.UI.WeaponSelection
                         else if (rightOccupant == null) slotIndex = 1;
                         else
                         {
-                            avatarData.UnequipWeapon(leftOccupant.weapon);
-                            avatarData.UnequipWeapon(rightOccupant.weapon);
+                            equipmentData.UnequipWeapon(leftOccupant.weapon);
+                            equipmentData.UnequipWeapon(rightOccupant.weapon);
                             slotIndex = 0;
                         }
                     }
@@ -100,7 +100,7 @@ namespace BeastBreaker.UI.WeaponSelection
                 }
             }
 
-            avatarData.EquipWeapon(weapon, slotIndex);
+            equipmentData.EquipWeapon(weapon, slotIndex);
 
             view.RefreshEquipped();
             view.RefreshList();
