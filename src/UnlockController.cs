@@ -104,7 +104,7 @@ namespace BeastBreaker
             // companionSlots; fewer than 2 slots yields none.
             for(int companionCount = 2; companionCount <= GlobalGameData.I.avatarData.companionSlots; companionCount++)
             {
-                string sendString = $"{"CompanionCount"}_{companionCount}";
+                string sendString = $"CompanionCount_{companionCount}";
                 if (!HasShownUnlock(sendString))
                 {
                     results.Add(sendString);
@@ -120,7 +120,7 @@ namespace BeastBreaker
 
             for(int sparkCount = 2; sparkCount <= GlobalGameData.I.avatarData.maxSparksForCrafting; sparkCount++)
             {
-                string sendString = $"{"SparkCount"}_{sparkCount}";
+                string sendString = $"SparkCount_{sparkCount}";
                 if (!HasShownUnlock(sendString))
                 {
                     results.Add(sendString);
@@ -209,7 +209,7 @@ namespace BeastBreaker
 
             if (GlobalGameData.I.avatarData.unlockedUpgrading)
             {
-                string sendString = $"{"Upgrading"}";
+                string sendString = "Upgrading";
                 if (!HasShownUnlock(sendString))
                 {
                     results.Add(sendString);
@@ -218,7 +218,7 @@ namespace BeastBreaker
 
             if(GlobalGameData.I.avatarData.currentBiomes.Any(b => b.generatesRandomExpeditions))
             {
-                string sendString = $"{"Expeditions"}";
+                string sendString = "Expeditions";
                 if(!HasShownUnlock(sendString))
                 {
                     results.Add(sendString);
@@ -229,7 +229,7 @@ namespace BeastBreaker
             // owned weapon is still marked new.
             if (HasShownUnlock("CompleteCrafting"))
             {
-                string sendString = $"{"CompleteAllWeapons"}";
+                string sendString = "CompleteAllWeapons";
                 if(!HasShownUnlock(sendString))
                 {
                     if(GlobalGameData.I.avatarData.equipment.GetWeaponInventory().All(w => !GlobalGameData.I.avatarData.equipment.IsWeaponNew(w)))
