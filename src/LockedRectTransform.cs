@@ -21,7 +21,6 @@ public class LockedRectTransform : MonoBehaviour
     /// </summary>
     private void LateUpdate()
     {
-        Vector3 snappedPos = startPosition;
-        rectTransform.position = snappedPos;
+        rectTransform.position = startPosition;
     }
 }

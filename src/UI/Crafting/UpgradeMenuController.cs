@@ -49,8 +49,7 @@ namespace BeastBreaker.UI.Crafting
 
         public override async Task Show()
         {
-            var gameData = GlobalGameData.I;
-            var sparkData = gameData.avatarData.sparkData;
+            var sparkData = GlobalGameData.I.avatarData.sparkData;
 
             GalnefenInput.I.AddDisableRequest();
             // Input is blocked while the recipes load and initialise, so the player cannot act on
