@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public Transform transform { get; }
 
-        public GameObject gameObject => this;
-
         public bool activeSelf => m_Active;
 
         public bool activeInHierarchy => !dying && !destroyed && m_Active

@@ -190,8 +190,8 @@ namespace BeastBreaker.UI.Crafting
                 weaponData.AddRange(equipment.GetWeaponInventory(WeaponType.Spellbook));
 
                 showHidden = new List<Equipment>();
-                showHidden.AddRange(weaponData.Select(w => (Equipment)w));
-                showHidden.AddRange(armorData.Select(a => (Equipment)a));
+                showHidden.AddRange(weaponData);
+                showHidden.AddRange(armorData);
             }
 
             equipmentList.ShowCrafting(recipes, currentCategory, showHidden, buttonGroup);

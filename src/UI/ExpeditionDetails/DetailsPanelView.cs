@@ -29,7 +29,7 @@ namespace BeastBreaker.UI.ExpeditionDetails
         [SerializeField] private ToggleButton swapButton;
         [SerializeField] private TextView swapButtonLabel;
 
-        protected ToggleButtonGroup toggleButtonGroup => swapButton.group as ToggleButtonGroup;
+        protected ToggleButtonGroup toggleButtonGroup => swapButton.group;
 
         private void OnEnable()
         {

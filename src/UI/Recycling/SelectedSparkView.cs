@@ -18,7 +18,7 @@ namespace BeastBreaker.UI.Recycling
 
         public void Refresh(SparkData sparkData, int count)
         {
-            countTextParent.gameObject.SetActive(sparkData != null);
+            countTextParent.SetActive(sparkData != null);
             icon.enabled = sparkData != null;
 
             if (sparkData != null)
