@@ -20,7 +20,7 @@ namespace BeastBreaker.Data
         /// <summary>
         /// The default enum value stands for "no room" when nothing has been shown yet.
         /// </summary>
-        public HomeBaseRoom currentRoom => currentView != null ? currentView.room : 0;
+        public HomeBaseRoom currentRoom => currentView != null ? currentView.room : HomeBaseRoom.None;
 
         public event System.Action<HomeBaseRoom> onNavigateToRoom;
 
