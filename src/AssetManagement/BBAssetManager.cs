@@ -31,14 +31,6 @@ namespace BeastBreaker.AssetManagement
             onLoaded(await Load<T>(reference, assetGroup, assetDebugName));
         }
 
-        /// <summary>
-        /// The same load for callers that name the debug text <c>description</c>.
-        /// </summary>
-        public async void Load<T>(AssetReference reference, Action<T> onLoaded, BBAssetGroup assetGroup, string description) where T : Object
-        {
-            onLoaded(await Load<T>(reference, assetGroup, description));
-        }
-
         public void Unload(BBAssetGroup assetGroup)
         {
             loadedAssets.Remove(assetGroup);

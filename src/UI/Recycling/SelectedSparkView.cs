@@ -28,7 +28,7 @@ namespace BeastBreaker.UI.Recycling
                 BBAssetManager.I.Load<Sprite>(
                     sparkData.iconFull, 
                     (asset) => icon.sprite = asset, 
-                    assetGroup: BBAssetGroup.GlobalMenu, description: $"{sparkData.name} spark icon");
+                    assetGroup: BBAssetGroup.GlobalMenu, assetDebugName: $"{sparkData.name} spark icon");
 
                 countText.text = count.ToString();
             }
