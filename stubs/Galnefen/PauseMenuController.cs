@@ -1,24 +1,10 @@
-// Stand-in for the Galnefen UI framework's PauseMenuController (the pause menu and its resume/quit choice).
-// Pressing resumeButton or quitButton, or cancel (resume), ends the pause with that choice.
+// Stand-in for the Galnefen UI framework's PauseMenuController (the pause menu).
+// Pressing resumeButton or quitButton, or cancel, ends the pause.
 using System.Threading.Tasks;
 using UnityEngine;
 
 namespace Galnefen
 {
-    public enum UnpauseType
-    {
-        Resume,
-        Quit
-    }
-
-    /// <summary>
-    /// How a pause ended.
-    /// </summary>
-    public struct UnpauseResult
-    {
-        public UnpauseType type;
-    }
-
     /// <summary>
     /// Shows the pause menu until the player resumes or quits.
     /// </summary>
@@ -32,39 +18,38 @@ namespace Galnefen
         public ToggleButton resumeButton;
         public ToggleButton quitButton;
 
-        private TaskCompletionSource<UnpauseResult> choice;
+        private TaskCompletionSource<bool> pauseEnd;
 
         /// <summary>
-        /// Shows the menu and completes with the player's choice.
+        /// Shows the menu and completes when the player resumes or quits.
         /// </summary>
-        public async Task<UnpauseResult> ResolvePause(bool pauseGame)
+        public async Task ResolvePause(bool pauseGame)
         {
-            choice = new TaskCompletionSource<UnpauseResult>();
+            pauseEnd = new TaskCompletionSource<bool>();
             current = this;
             gameObject.SetActive(true);
-            UnpauseResult result = await choice.Task;
+            await pauseEnd.Task;
             current = null;
             if (this != null)
             {
                 gameObject.SetActive(false);
             }
-            return result;
         }
 
-        private void Choose(UnpauseType type)
+        private void EndPause()
         {
-            choice?.TrySetResult(new UnpauseResult { type = type });
+            pauseEnd?.TrySetResult(true);
         }
 
         private void OnEnable()
         {
             if (resumeButton != null)
             {
-                resumeButton.onConfirm += OnResume;
+                resumeButton.onConfirm += EndPause;
             }
             if (quitButton != null)
             {
-                quitButton.onConfirm += OnQuit;
+                quitButton.onConfirm += EndPause;
             }
         }
 
@@ -72,11 +57,11 @@ namespace Galnefen
         {
             if (resumeButton != null)
             {
-                resumeButton.onConfirm -= OnResume;
+                resumeButton.onConfirm -= EndPause;
             }
             if (quitButton != null)
             {
-                quitButton.onConfirm -= OnQuit;
+                quitButton.onConfirm -= EndPause;
             }
         }
 
@@ -84,11 +69,8 @@ namespace Galnefen
         {
             if (current == this && GalnefenInput.I.IsCancelButtonDown())
             {
-                Choose(UnpauseType.Resume);
+                EndPause();
             }
         }
-
-        private void OnResume() => Choose(UnpauseType.Resume);
-        private void OnQuit() => Choose(UnpauseType.Quit);
     }
 }
